@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+
+public class MultiKeyDictionary<T1, T2, T3> : Dictionary<T1, Dictionary<T2, T3>>
+{
+	/// <summary>
+	/// Reading an unknown key adds an empty inner dictionary, so the getter never throws.
+	/// </summary>
+	public new Dictionary<T2, T3> this[T1 key]
+	{
+		get
+		{
+			if (!ContainsKey(key))
+				Add(key, new Dictionary<T2, T3>());
+
+			Dictionary<T2, T3> result;
+			TryGetValue(key, out result);
+			return result;
+		}
+	}
+
+	/// <summary>
+	/// Looks up without adding entries.
+	/// </summary>
+	public bool ContainsKey(T1 key1, T2 key2)
+	{
+		Dictionary<T2, T3> value;
+		TryGetValue(key1, out value);
+		if (value == null)
+			return false;
+		
+		return value.ContainsKey(key2);
+	}
+}
