@@ -7,7 +7,6 @@ using UnityEngine.SceneManagement;
 using Extensions;
 using System.Collections.Generic;
 using System.Collections;
-using OBTAVEL_Analytics;
 
 public class IceHillController : ABaseController
 {

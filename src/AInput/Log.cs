@@ -13,7 +13,7 @@ public static class Log {
     /// </summary>
     /// <param name="msg">The message to log.</param>
     public static void Msg( object msg ) {
-
+        Debug.Log(msg);
     }
 
     /// <summary>
@@ -21,7 +21,7 @@ public static class Log {
     /// </summary>
     /// <param name="msg">The message to log.</param>
     public static void Warning( object msg ) {
-
+        Debug.LogWarning(msg);
     }
 
     /// <summary>
@@ -29,7 +29,7 @@ public static class Log {
     /// </summary>
     /// <param name="msg">The message to log.</param>
     public static void Error( object msg ) {
-
+        Debug.LogError(msg);
     }
 
 }

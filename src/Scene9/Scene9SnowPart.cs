@@ -69,6 +69,14 @@ namespace Scene9
             }
         }
 
+        public void MoveInHat()
+        {
+            this.enabled = false;
+            rigidbody2D.velocity = Vector2.zero;
+            Transform[] path = GetPathPosition();
+            rigidbody2D.DOMove(path[path.Length - 1].position, GetDuration()).OnComplete(MovingDone);
+        }
+
         #region HandlerMoving
         public bool IsActive()
         {

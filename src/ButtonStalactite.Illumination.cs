@@ -1,0 +1,31 @@
+using DG.Tweening;
+using Extensions;
+
+public partial class ButtonStalactite
+{
+    private const float IlluminationFadeTime = 0.2f;
+
+    private void ActivateIllumination()
+    {
+        FadeIllumination(1f);
+    }
+
+    private void DeactivateIllumination()
+    {
+        FadeIllumination(0f);
+    }
+
+    /// <summary>
+    /// Fades every illuminator together; a fade still running is killed first.
+    /// </summary>
+    private void FadeIllumination(float alpha)
+    {
+        _illuninationTween.KillIfPlaying();
+        Sequence fade = DOTween.Sequence();
+        foreach (var illuminator in _stalactiteIlluminators)
+        {
+            fade.Join(illuminator.DOFade(alpha, IlluminationFadeTime));
+        }
+        _illuninationTween = fade;
+    }
+}

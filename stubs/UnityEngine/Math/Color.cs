@@ -1,0 +1,22 @@
+// Stand-in for UnityEngine's Color and Gizmos (engine not available here): RGBA floats in 0..1;
+// Gizmos keep the colour and draw nothing, as nothing is rendered.
+namespace UnityEngine
+{
+    public struct Color
+    {
+        public float r, g, b, a;
+
+        public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public Color(float r, float g, float b) : this(r, g, b, 1) { }
+
+        public static Color white => new Color(1, 1, 1, 1);
+        public static Color cyan => new Color(0, 1, 1, 1);
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+    }
+}
