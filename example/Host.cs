@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>Marks a static method that builds the scene of that name.</summary>
-[AttributeUsage(AttributeTargets.Method)]
+[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
 public class SceneAttribute : Attribute
 {
     public readonly string Name;
@@ -32,8 +32,7 @@ public static class Host
         Engine.Reset();
         foreach (MethodInfo method in typeof(Host).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
         {
-            SceneAttribute attribute = method.GetCustomAttribute<SceneAttribute>();
-            if (attribute != null)
+            foreach (SceneAttribute attribute in method.GetCustomAttributes<SceneAttribute>())
             {
                 SceneManager.Register(attribute.Name, (Action)Delegate.CreateDelegate(typeof(Action), method));
             }

@@ -20,6 +20,6 @@ public static class Play
 
     public static int Level()
     {
-        return PlayerPrefs.GetInt(MapController.LevelKey);
+        return PlayerPrefs.GetInt("unlocked_level");
     }
 }
