@@ -119,10 +119,12 @@ public static class Host
         }
     }
 
-    /// <summary>The object of that name, active ones first.</summary>
+    /// <summary>The object of that name, active ones first; "name#2" is the second of that name (clones share one).</summary>
     public static GameObject Find(string name)
     {
-        Transform found = Engine.AllIncludingInactive<Transform>().Where(t => t.name == name).OrderBy(t => t.gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault();
+        string[] parts = name.Split('#');
+        int skip = parts.Length == 2 ? int.Parse(parts[1], Inv) - 1 : 0;
+        Transform found = Engine.AllIncludingInactive<Transform>().Where(t => t.name == parts[0]).OrderBy(t => t.gameObject.activeInHierarchy ? 0 : 1).Skip(skip).FirstOrDefault();
         if (found == null)
         {
             throw new ArgumentException("no object named " + name);
@@ -176,12 +178,48 @@ public static class Host
         }
         MethodInfo method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
             .FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
+        MemberInfo member = component.GetType().GetMember(parts[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(m => m is FieldInfo || m is PropertyInfo);
+        if (method == null && member != null && args.Length < 2)
+        {
+            // A field or property is read (no argument) or set (one), as the inspector would.
+            FieldInfo field = member as FieldInfo;
+            PropertyInfo property = member as PropertyInfo;
+            if (args.Length == 1)
+            {
+                object value = Argument(field != null ? field.FieldType : property.PropertyType, args[0]);
+                if (field != null)
+                {
+                    field.SetValue(component, value);
+                }
+                else
+                {
+                    property.SetValue(component, value);
+                }
+                return;
+            }
+            Trace.Write(target.name + " " + componentAndMethod + " = " + Shown(field != null ? field.GetValue(component) : property.GetValue(component)));
+            return;
+        }
         if (method == null)
         {
             throw new ArgumentException(parts[0] + " has no " + parts[1] + " taking " + args.Length + " arguments");
         }
         object[] values = method.GetParameters().Select((p, i) => Argument(p.ParameterType, args[i])).ToArray();
-        method.Invoke(component, values);
+        object result = method.Invoke(component, values);
+        if (method.ReturnType != typeof(void))
+        {
+            Trace.Write(target.name + " " + componentAndMethod + " = " + Shown(result));
+        }
+    }
+
+    /// <summary>An object by its name, a collection as its elements, anything else as invariant text.</summary>
+    private static string Shown(object value)
+    {
+        if (value is System.Collections.IEnumerable items && !(value is string))
+        {
+            return "[" + string.Join(", ", items.Cast<object>().Select(Shown)) + "]";
+        }
+        return value is UnityEngine.Object o ? (o ? o.name : "null") : value == null ? "null" : Convert.ToString(value, Inv);
     }
 
     private static object Argument(Type type, string text)

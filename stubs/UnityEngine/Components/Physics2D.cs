@@ -70,14 +70,19 @@ namespace UnityEngine
             return 0;
         }
 
-        /// <summary>One fixed step for every body on an active object.</summary>
+        /// <summary>One fixed step for every body on an active object; an inactive one is out of the
+        /// simulation and loses a pending MovePosition.</summary>
         internal static void Step(float dt)
         {
-            foreach (Rigidbody2D body in Engine.All<Rigidbody2D>().ToList())
+            foreach (Rigidbody2D body in Engine.AllIncludingInactive<Rigidbody2D>().ToList())
             {
-                if (body != null)
+                if (body != null && body.gameObject.activeInHierarchy)
                 {
                     body.Step(dt);
+                }
+                else if (body != null)
+                {
+                    body.moving = false;
                 }
             }
         }
@@ -273,7 +278,7 @@ namespace UnityEngine
         public float gravityScale = 1;
 
         private Vector2 force, moveTarget;
-        private bool moving;
+        internal bool moving;
         private List<Collider2D> contacts = new List<Collider2D>();
 
         public Vector2 position
