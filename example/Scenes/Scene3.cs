@@ -14,10 +14,10 @@ public static class Scene3Builder
         Build.Go("SelectionIndicator").Add<SelectionIndicator>();
         Build.Go("StaticManager").Add<StaticManager>(("_levelToUnlock", 2));
 
-        GameObject peppa = Build.Go("Peppa", -10, -2.5f);
-        Build.Sprite(peppa, 2, 3, 2);
-        Build.Animator(peppa, "walk", "talk", "pickUp", "takeFlake", "takeFlake2", "idle");
-        Transform hand = Build.Go("Hand", -9.5f, -2.2f, peppa.transform).transform;
+        GameObject heroine = Build.Go("Heroine", -10, -2.5f);
+        Build.Sprite(heroine, 2, 3, 2);
+        Build.Animator(heroine, "walk", "talk", "pickUp", "takeFlake", "takeFlake2", "idle");
+        Transform hand = Build.Go("Hand", -9.5f, -2.2f, heroine.transform).transform;
         GameObject fake1 = Build.Go("FakeFlake1", -4, -3.3f);
         GameObject fake2 = Build.Go("FakeFlake2", -3.8f, -3.3f);
         Build.Sprite(fake1, 0.6f, 0.6f, 3);
@@ -47,8 +47,8 @@ public static class Scene3Builder
         Build.Go("SnowFlakeController").Add<SnowFlakeController>(("targetObjects", flakes),
             ("spawnPoints", Build.Points("spawn", null, 2.5f, -3.5f, 4, -3.5f, 5.5f, -3.5f)));
 
-        Build.Go("Scene3Controller").Add<Scene3Controller>(("easyTouch", easyTouch), ("peppaTransform", peppa.transform), ("peppaHand", hand),
-            ("peppaAnimator", peppa), ("fakeFlake1", fake1.transform), ("fakeFlake2", fake2.transform), ("column", column),
+        Build.Go("Scene3Controller").Add<Scene3Controller>(("easyTouch", easyTouch), ("peppaTransform", heroine.transform), ("peppaHand", hand),
+            ("peppaAnimator", heroine), ("fakeFlake1", fake1.transform), ("fakeFlake2", fake2.transform), ("column", column),
             ("mouse", mouse.Add<IceMouse>(("ice", mouse.transform.GetChild(0).GetComponent<SpriteRenderer>()))), ("door", door));
     }
 

@@ -17,9 +17,9 @@ public static class Scene4Builder
         ground.tag = "ground";
         ground.Add<BoxCollider2D>().size = new Vector2(40, 1);
 
-        GameObject peppa = Build.Go("Peppa", -10, -2.5f);
-        Build.Sprite(peppa, 2, 3, 2);
-        Build.Animator(peppa, "walk", "talk", "idle");
+        GameObject heroine = Build.Go("Heroine", -10, -2.5f);
+        Build.Sprite(heroine, 2, 3, 2);
+        Build.Animator(heroine, "walk", "talk", "idle");
         GameObject door = Build.Go("Door", 7.5f, -1.5f);
         Transform[] doorParts = Build.Points("DoorPart", door.transform, 6.8f, -1.5f, 8.2f, -1.5f);
 
@@ -66,6 +66,6 @@ public static class Scene4Builder
             ("glow", new[] { Build.Go("Glow", 3, 2.5f, icicle.transform).Add<ParticleSystem>() }));
 
         Build.Go("Scene4Controller").Add<Scene4Controller>(("door", door.Add<Door>(("doorParts", doorParts))), ("easyTouch", easyTouch),
-            ("peppaTransform", peppa.transform), ("peppaAnimator", peppa), ("owlController", owlController), ("ballPoints", slots));
+            ("peppaTransform", heroine.transform), ("peppaAnimator", heroine), ("owlController", owlController), ("ballPoints", slots));
     }
 }

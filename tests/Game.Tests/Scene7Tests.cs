@@ -20,6 +20,7 @@ public class Scene7Tests
             Host.Run($"wait 1\ndrag {Worm} {Worm}#2");
         }
         Assert.Equal(4, Joins());
+        Assert.Equal(0.6f, Host.Find("FakeLight").GetComponent<Light>().intensity, 2);
         Assert.False(Play.Traced("scene loaded IceHill"));
         Host.Command("wait 5");
         Assert.True(Play.Traced("scene loaded IceHill"));

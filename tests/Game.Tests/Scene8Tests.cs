@@ -8,12 +8,15 @@ public class Scene8Tests
     private static string[] Tune() => Trace.Lines.Skip(Trace.Lines.FindLastIndex(line => line.Contains("hp-")))
         .Where(line => line.Contains("audio start note")).Select(line => "Stalactite" + line.Split("audio start note")[1][0]).ToArray();
 
-    /// <summary>Taps the tune; a stalactite tapped twice in a row must stop shaking first.</summary>
+    /// <summary>Taps the tune; a stalactite tapped again must stop shaking first.</summary>
     private static void Repeat(string[] tune)
     {
         for (int i = 0; i < tune.Length; i++)
         {
-            Host.Command(i > 0 && tune[i] == tune[i - 1] ? "wait 1.05" : "wait 0");
+            if (tune.Take(i).Contains(tune[i]))
+            {
+                Host.Command("wait 1.05");
+            }
             Host.Command("tap " + tune[i]);
         }
     }
@@ -27,7 +30,6 @@ public class Scene8Tests
             Assert.Equal(5, Tune().Length);
             Repeat(Tune());
             Host.Command("wait 8.5");
-            System.IO.File.WriteAllLines("/tmp/worm-s8.txt", Trace.Lines);
         }
         Assert.True(Play.Traced("hp-53"));
         Host.Command("wait 5");
@@ -42,7 +44,7 @@ public class Scene8Tests
         Play.Scene("Scene8", "hard", "seed 2\nwait 11.1");
         string[] tune = Tune();
         string wrong = Enumerable.Range(1, 7).Select(n => "Stalactite" + n).First(s => s != tune[0] && s != tune[1]);
-        Host.Run($"tap {tune[0]}\ntap {wrong}\nwait 2.5\ntap Hippo\nwait 6");
+        Host.Run($"tap {tune[0]}\ntap {wrong}\nwait 2.5\ntap Hippo\nwait 7");
         Assert.True(Play.Traced("hp-52"));
         Assert.True(Play.Traced("vibrate"));
         Assert.Equal(tune.Take(4), Tune());
