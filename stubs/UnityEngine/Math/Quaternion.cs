@@ -54,7 +54,7 @@ namespace UnityEngine
         {
             double d = radians * (180 / Math.PI) % 360;
             if (d < 0) d += 360;
-            return d >= 359.9995 ? 0 : (float)d;
+            return d >= 359.9995 || d == 0 ? 0 : (float)d; // no -0 read back
         }
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
