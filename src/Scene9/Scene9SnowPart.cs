@@ -18,6 +18,8 @@ namespace Scene9
         private float currOffset;
         private float currSpeed;
         private float movementTime;
+        // Set once the part is sent to the hat; it can't be taken again until the pool reuses it.
+        private bool isInHat;
 
         private void Awake()
         {
@@ -71,6 +73,12 @@ namespace Scene9
 
         public void MoveInHat()
         {
+            // A part already on its way or switched off past the screen edge is not sent again.
+            if (isInHat || !IsActive())
+            {
+                return;
+            }
+            isInHat = true;
             this.enabled = false;
             rigidbody2D.velocity = Vector2.zero;
             Transform[] path = GetPathPosition();
@@ -99,6 +107,7 @@ namespace Scene9
             // Speed is always negative, so every flake drifts left toward the cutoff.
             currSpeed = Random.Range(-2.5f, -1f);
             movementTime = 0f;
+            isInHat = false;
 
             // Restores Update, which StartMoving turns off while the flake is dragged.
             this.enabled = true;
@@ -117,7 +126,7 @@ namespace Scene9
 
         public bool IsCanMove()
         {
-            return hippoControll.minigameIsPlay;
+            return hippoControll.minigameIsPlay && !isInHat;
         }
 
         public bool IsLocalMove()
@@ -127,6 +136,7 @@ namespace Scene9
 
         public void MovingDone()
         {
+            isInHat = true;
             this.hippoControll.PickUpSnow();
             AudioController.PlaySound("InputSnowInHat", AudioController.StreamGroup.FX);
             // Pins the flake to the hat each frame while it shrinks, then deactivates it so the

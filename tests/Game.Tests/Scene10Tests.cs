@@ -28,6 +28,20 @@ public class Scene10Tests
         Assert.False(Play.Traced("error:"));
     }
 
+    // A part on its way into the hat, in it, or switched off past the edge is not sent again.
+    [Fact]
+    public void EachPartCountsOnce()
+    {
+        Play.Scene("Scene10minigame9", "hard", "seed 1\nwait 17.5\ndrag SnowPart6 Hat\nwait 1");
+        Assert.Single(Trace.Lines, line => line.Contains("audio start InputSnowInHat"));
+
+        Play.Scene("Scene10minigame9", "easy", "seed 1\nwait 10\ntap SnowPart2\ntap Hat\ntap SnowPart2\ntap Hat\nwait 1.5");
+        Assert.Single(Trace.Lines, line => line.Contains("audio start InputSnowInHat"));
+
+        Play.Scene("Scene10minigame9", "easy", "seed 1\nwait 9\ntap SnowPart1\nwait 6\ntap Hat\nwait 1.5");
+        Assert.False(Play.Traced("InputSnowInHat"));
+    }
+
     // sceneData is the game's static progress and outlives Engine.Reset: each test starts it as a first visit.
     [Fact]
     public void ThreeStagesReachIceHillWithLevel9()
