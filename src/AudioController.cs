@@ -1,12 +1,11 @@
-using System.Globalization;
 using DG.Tweening;
 using OBTAVEL_Prototype;
 using UnityEngine;
 
 /// <summary>
-/// Plays sounds and speech by name through AudioSources on a persistent object that it creates
-/// when first needed. Every PlaySound returns the length in seconds of what it started, so the
-/// callers can wait for it.
+/// Plays sounds and speech by name through AudioSources on an object that it creates when first
+/// needed; the object goes with the scene, so no sound outlives the scene that started it. Every
+/// PlaySound returns the length in seconds of what it started, so the callers can wait for it.
 /// </summary>
 public static class AudioController
 {
@@ -41,7 +40,6 @@ public static class AudioController
             source.loop = loop;
             source.pitch = pitch;
             source.Play();
-            Trace.Write(string.Format(CultureInfo.InvariantCulture, "audio start {0} {1} {2:0.00}s", name, group, length));
         }
 
         return length;
@@ -84,7 +82,6 @@ public static class AudioController
             if (source.isPlaying && source.clip.name == name)
             {
                 source.Stop();
-                Trace.Write("audio stop " + name);
             }
         }
     }
@@ -117,7 +114,6 @@ public static class AudioController
         if (!_sourcesHolder)
         {
             _sourcesHolder = new GameObject("AudioController");
-            Object.DontDestroyOnLoad(_sourcesHolder);
         }
 
         foreach (AudioSource source in GetSources())

@@ -102,7 +102,8 @@ public class Scene6Controller : MonoBehaviour
         hippoAnimator.SetTrigger("idle");
         // Throwing is turned on by enabling the controller, and only after the intro speech ends.
         snowBallController.enabled = true;
-        yield return null; // its Start spawns the snowballs that the tutorial looks up
+        // Its Start spawns the snowballs that the tutorial looks up, so the stage waits a frame.
+        yield return null;
         SwitchGameStage(stage.minigame);
     }
 

@@ -176,15 +176,30 @@ public class TetrisGrid : MonoBehaviour
     /// </summary>
     private List<bool> GetFreePlaceSignature(PartType type)
     {
-        var (rows, columns) = type switch
+        // Cube and Angle3 take a 2 x 2 box.
+        int rows = 2;
+        int columns = 2;
+        switch (type)
         {
-            PartType.SimpleCell => (1, 1),
-            PartType.Horiz3Line => (1, 3),
-            PartType.Vert3Line => (3, 1),
-            PartType.Horiz6 => (2, 3),
-            PartType.Vert6 => (3, 2),
-            _ => (2, 2) // Cube and Angle3
-        };
+            case PartType.SimpleCell:
+                rows = 1;
+                columns = 1;
+                break;
+            case PartType.Horiz3Line:
+                rows = 1;
+                columns = 3;
+                break;
+            case PartType.Vert3Line:
+                rows = 3;
+                columns = 1;
+                break;
+            case PartType.Horiz6:
+                columns = 3;
+                break;
+            case PartType.Vert6:
+                rows = 3;
+                break;
+        }
         int top = _searchDirection == SearchDirection.FromLeftTopCorner ? _freePlace.Row : _freePlace.Row - rows + 1;
         int left = _searchDirection == SearchDirection.FormRightBottomCorner ? _freePlace.Column - columns + 1 : _freePlace.Column;
 

@@ -125,7 +125,9 @@ public class DragNDrop : FingerAction
         }
         Appear(finger, way[0]);
         Press(gesture, finger, true);
-        gesture.Append(finger.DOPath(way[1..], duration, pathType));
+        Vector3[] rest = new Vector3[way.Length - 1];
+        System.Array.Copy(way, 1, rest, 0, rest.Length);
+        gesture.Append(finger.DOPath(rest, duration, pathType));
         Press(gesture, finger, false);
     }
 }

@@ -18,6 +18,9 @@ public class Scene4Tests
         Host.Run("drag Ball1 ballPoint1\ndrag Ball2 ballPoint2\nwait 4");
         Assert.True(Play.Traced("audio start hp-33"));
         Assert.True(Play.Traced("scene loaded IceHill"));
+        // The icicle's looping sound ends with its scene.
+        Assert.True(Play.Traced("audio start RotateWheel 1.00s loop"));
+        Assert.False(AudioController.IsSoundPlaying("RotateWheel"));
         Assert.Equal(3, Play.Level());
         Assert.False(Play.Traced("error:"));
     }

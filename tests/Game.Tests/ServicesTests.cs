@@ -16,9 +16,9 @@ public class ServicesTests
         Host.Command("wait 1.4");
         Assert.False(Play.Traced("audio start hp-2"));
         Host.Command("wait 0.2");
-        Assert.True(Play.Traced("audio start hp-2 VOICE 1.00s"));
+        Assert.True(Play.Traced("audio start hp-2 1.00s"));
         Host.Command("wait 1.5");
-        Assert.True(Play.Traced("audio start hp-3 VOICE"));
+        Assert.True(Play.Traced("audio start hp-3"));
     }
 
     [Fact]

@@ -1,7 +1,9 @@
 // Stand-in for UnityEngine's AudioClip and AudioSource (engine not available here): nothing is
 // heard. A source plays its clip from Play until the clip's length (divided by pitch) has passed
-// in game time, or until Stop; a looping source plays until Stop. Sources do not trace: the
-// project's AudioController does.
+// in game time, or until Stop; a looping source plays until Stop. Play and Stop write "audio start"
+// and "audio stop" lines with the clip's name to the trace.
+using System.Globalization;
+
 namespace UnityEngine
 {
     public class AudioClip
@@ -32,11 +34,13 @@ namespace UnityEngine
         {
             playing = true;
             startTime = Time.time;
+            Trace.Write(string.Format(CultureInfo.InvariantCulture, "audio start {0} {1:0.00}s{2}", clip.name, clip.length / pitch, loop ? " loop" : ""));
         }
 
         public void Stop()
         {
             playing = false;
+            Trace.Write("audio stop " + clip.name);
         }
     }
 }
