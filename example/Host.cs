@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using OBTAVEL_Prototype;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -67,7 +68,8 @@ public static class Host
     /// <summary>Runs one typed command.</summary>
     public static void Command(string line)
     {
-        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        // A name with spaces is quoted ("Main Camera"); show takes the rest of the line as it is.
+        string[] words = Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(word => word.Value.Trim('"')).ToArray();
         if (words.Length == 0 || words[0].StartsWith("#"))
         {
             return;
@@ -102,7 +104,7 @@ public static class Host
                     Frames(1);
                     break;
                 case "show":
-                    Transform shown = Find(words[1]).transform;
+                    Transform shown = Find(string.Join(" ", words.Skip(1))).transform;
                     Trace.Write(string.Format(Inv, "show {0} pos={1} rot={2} scale={3} active={4}", shown.name, shown.position, shown.eulerAngles, shown.localScale, shown.gameObject.activeInHierarchy));
                     break;
                 case "seed":

@@ -23,7 +23,7 @@ public static class Scene4Builder
         GameObject door = Build.Go("Door", 7.5f, -1.5f);
         Transform[] doorParts = Build.Points("DoorPart", door.transform, 6.8f, -1.5f, 8.2f, -1.5f);
 
-        // Each owl: an eye place on its head and a small ball, still held, below it.
+        // Each owl: an eye place on its head and, below it, its ball, held unseen at scale 0 until Owl.MakeBall grows it.
         GameObject[] balls = new GameObject[2];
         for (int i = 0; i < 2; i++)
         {
@@ -32,7 +32,7 @@ public static class Scene4Builder
             GameObject place = Build.Tappable("point" + (i + 1), owl.transform.position.x, 1.3f, 1, 0.6f, owl.transform, 1);
             place.Add<OwlEyePlace>();
             balls[i] = Build.Go("Ball" + (i + 1), owl.transform.position.x, -0.5f, owl.transform);
-            balls[i].transform.localScale = Vector3.one * 0.3f;
+            balls[i].transform.localScale = Vector3.zero;
             Build.Sprite(balls[i], 1, 1, 5);
             balls[i].Add<CircleCollider2D>().radius = 0.2f;
             balls[i].Add<Rigidbody2D>().isKinematic = true;

@@ -12,9 +12,10 @@ public static class Scene8Builder
         var fields = new List<(string, object)>();
         for (int i = 1; i <= 7; i++)
         {
-            // Stalactite1 … Stalactite7 across the ceiling, each with an illuminator.
+            // Stalactite1 … Stalactite7 across the ceiling, each with an illuminator, unlit (alpha 0) until played.
             GameObject stalactite = Build.Tappable("Stalactite" + i, -8 + 2 * i, 3, 1, 2, order: 2);
             SpriteRenderer light = Build.Sprite(Build.Go("Illuminator", -8 + 2 * i, 3, stalactite.transform), 1, 2, 3);
+            light.color = new Color(1, 1, 1, 0);
             stalactite.Add<ButtonStalactite>(("_gController", controller), ("_stalactiteIlluminators", new List<SpriteRenderer> { light }),
                 ("_animator", Build.Animator(stalactite, "shake_and_light:1")), ("_soundName", "note" + i), ("_noteId", i));
             fields.Add(("_note" + i, stalactite));

@@ -9,8 +9,9 @@ public class Scene4Tests
     [Fact]
     public void EyesThenBallsReachIceHillWithLevel3()
     {
-        // An eye dropped away from the owls glides back to its spawn point.
-        Play.Scene("Scene4", "hard", Start + "drag owlEye1(Clone) 0,-2\nwait 1.2");
+        // A ball the owl still holds can't be taken as an eye; an eye dropped away from the owls glides back to its spawn point.
+        Play.Scene("Scene4", "hard", Start + "drag Ball1 point1\ndrag owlEye1(Clone) 0,-2\nwait 1.2");
+        Assert.False(Play.Traced("InputCrystals"));
         Assert.Equal(new Vector3(3, -3.3f, 0), Host.Find("owlEye1(Clone)").transform.position);
 
         Host.Run(Eyes);

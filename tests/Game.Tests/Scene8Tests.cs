@@ -24,7 +24,10 @@ public class Scene8Tests
     [Fact]
     public void ThreeRightTunesReachIceHillWithLevel7()
     {
-        Play.Scene("Scene8", "hard", "seed 2\nwait 11.1");
+        // Every stalactite is unlit until it is first played.
+        Play.Scene("Scene8", "hard", "seed 2");
+        Assert.All(Engine.All<SpriteRenderer>().Where(r => r.name == "Illuminator"), r => Assert.Equal(0, r.color.a));
+        Host.Command("wait 11.1");
         for (int i = 0; i < 3; i++)
         {
             Assert.Equal(5, Tune().Length);

@@ -181,9 +181,10 @@ namespace UnityEngine
             public float radius;
             public bool circle;
 
+            /// <summary>A shape of zero size contains no point, not even its centre.</summary>
             public bool Contains(Vector2 p) => circle
-                ? (p - center).sqrMagnitude <= radius * radius
-                : Mathf.Abs(p.x - center.x) <= half.x && Mathf.Abs(p.y - center.y) <= half.y;
+                ? radius > 0 && (p - center).sqrMagnitude <= radius * radius
+                : half.x > 0 && half.y > 0 && Mathf.Abs(p.x - center.x) <= half.x && Mathf.Abs(p.y - center.y) <= half.y;
 
             /// <summary>True when the shapes overlap by more than touching.</summary>
             public bool Overlaps(Area o)

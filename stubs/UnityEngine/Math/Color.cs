@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine's Color and Gizmos (engine not available here): RGBA floats in 0..1;
 // Gizmos keep the colour and draw nothing, as nothing is rendered.
+using System.Globalization;
+
 namespace UnityEngine
 {
     public struct Color
@@ -11,6 +13,8 @@ namespace UnityEngine
 
         public static Color white => new Color(1, 1, 1, 1);
         public static Color cyan => new Color(0, 1, 1, 1);
+
+        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
     }
 
     public static class Gizmos
