@@ -47,11 +47,16 @@ public static class AudioController
 
     /// <summary>
     /// Plays the sounds one after another with delay seconds between them and returns the time
-    /// until the last one ends.
+    /// until the last one ends. Scene6 and Scene11 pass no list for an age they have no lines for:
+    /// nothing plays.
     /// </summary>
     public static float PlaySound(string[] names, float delay, StreamGroup group = StreamGroup.FX, float volume = 1)
     {
         float time = 0;
+        if (names == null)
+        {
+            return time;
+        }
         for (int i = 0; i < names.Length; i++)
         {
             string name = names[i];

@@ -83,7 +83,7 @@ public partial class ButtonStalactite : MonoBehaviour
         var activateColliderAfterTouch = _gController.AddNoteToTouchMelody(_noteId);
         if (_soundName != string.Empty)
         {
-            AudioController.PlaySound(_soundName, AudioController.StreamGroup.FX, 1f);
+            AudioController.PlaySound(_soundName, AudioController.StreamGroup.FX, volume);
         }
 
         ActivateIllumination();

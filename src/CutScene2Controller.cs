@@ -100,7 +100,7 @@ public class CutScene2Controller : MonoBehaviour
 			DOVirtual.DelayedCall (AudioController.PlaySound (speech, group: AudioController.StreamGroup.FX), () => {
 				_hippyAnim.Play ("empty", 1);
 				if (onSpeechEnd != null)
-					DOVirtual.DelayedCall (nextActionDelay, onSpeechEnd.Invoke, false);
+					_destroyableTwins.Push (DOVirtual.DelayedCall (nextActionDelay, onSpeechEnd.Invoke, false));
 			}, false));
 	}
 }

@@ -22,9 +22,8 @@ public class Door : MonoBehaviour
     {
         for (int i = 0; i < doorParts.Length; i++)
         {
-            // With LocalAxisAdd, a zero vector adds no rotation, so the parts stay where they are
-            // while the sound still plays.
-            doorParts[i].DORotate(new Vector3(0, 0, 0), 1, RotateMode.LocalAxisAdd);
+            // With LocalAxisAdd, -180 degrees takes back the half turn that OpenDoors added.
+            doorParts[i].DORotate(new Vector3(0, -180, 0), 1, RotateMode.LocalAxisAdd);
         }
 
         AudioController.PlaySound("OpenDoorWood", AudioController.StreamGroup.FX, 0.5f);

@@ -108,8 +108,8 @@ public class IceHillController : ABaseController
         while (this._acceleration > 0)
         {
             // The value drops by a fixed amount per frame, so it reaches zero in about 223 frames,
-            // ending at or just below zero.
-            this._acceleration -= 0.0045f;
+            // and stops at zero.
+            this._acceleration = Mathf.Max(0, this._acceleration - 0.0045f);
             yield return null;
         }
 

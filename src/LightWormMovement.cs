@@ -54,7 +54,7 @@ public class LightWormMovement : MonoBehaviour
         // A target closer than distanceRestriction is moved to that distance from the worm.
         if (distance < distanceRestriction)
         {
-            float angel = Vector2.Angle(transform.position, destinationPoint);
+            float angel = Mathf.Atan2(destinationPoint.y - transform.position.y, destinationPoint.x - transform.position.x);
             float positionX = (transform.position.x + Mathf.Cos(angel) * distanceRestriction);
             float positionY = (transform.position.y + Mathf.Sin(angel) * distanceRestriction);
             destinationPoint = new Vector2(positionX, positionY);

@@ -164,6 +164,6 @@ public class Scene11Controller : MonoBehaviour
 			minigameFeather = new FingerTutorial(new DragNDrop(new[] { owl, telescope }, 1.5f).SetLoops(2, LoopType.Restart));
 		}
 
-		minigameFeather.Play();
+		minigameFeather?.Play();
 	}
 }

@@ -108,7 +108,7 @@ public class Scene2Controller : MonoBehaviour
 	{
 
 		if (!_winTheGame) {
-			_touchAction ();
+			_touchAction?.Invoke ();
 			HelpController ();
 		}
 
@@ -231,7 +231,7 @@ public class Scene2Controller : MonoBehaviour
 				UpdateHelpTimer ();
 			}));
 		}
-		_finger.Play ();
+		_finger?.Play ();
 	}
 
 
@@ -244,7 +244,7 @@ public class Scene2Controller : MonoBehaviour
 			DOVirtual.DelayedCall (AudioController.PlaySound (seech, group: AudioController.StreamGroup.FX), () => {
 				_hAnimator.Play ("empty", 1);
 				if (onSpeechEnd != null)
-					DOVirtual.DelayedCall (nextActionDelay, onSpeechEnd.Invoke, false);
+					_destroyableTwins.Push (DOVirtual.DelayedCall (nextActionDelay, onSpeechEnd.Invoke, false));
 			}, false));
 	}
 

@@ -78,7 +78,7 @@ public class Scene4Controller : MonoBehaviour
 
                 break;
             case stage.minigame2:
-                gameStages = stage.minigame1;
+                gameStages = stage.minigame2;
                 StartIntro2();
 
                 break;
@@ -216,6 +216,6 @@ public class Scene4Controller : MonoBehaviour
             .SetLoops(2);
         }
         
-        tutorial.Play();
+        tutorial?.Play();
     }
 }

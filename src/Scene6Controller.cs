@@ -146,6 +146,6 @@ public class Scene6Controller : MonoBehaviour
             .SetLoops(2);
         }
 
-        tutorial.Play();
+        tutorial?.Play();
     }
 }

@@ -283,11 +283,11 @@ public class Scene8Controller : MonoBehaviour
                             {
                                 delayHelpTween.KillIfPlaying();
                                 // Help appears 3 s after the speech, on unscaled time.
-                                delayHelpTween = DOVirtual.DelayedCall(3, () =>
+                                _destroyableTwins.Push(delayHelpTween = DOVirtual.DelayedCall(3, () =>
                                 {
                                     _hippy.ShowHelpOnTouch();
                                 },
-                                true);
+                                true));
                             });
                         });
                     }
@@ -445,8 +445,8 @@ public class Scene8Controller : MonoBehaviour
 
     /// <summary>
     /// The talk animation plays on layer 1 for as long as the value returned by PlaySound, then
-    /// layer 1 returns to "empty". onSpeechEnd runs nextActionDelay seconds later. The talk tween
-    /// is tracked so OnDestroy can kill it.
+    /// layer 1 returns to "empty". onSpeechEnd runs nextActionDelay seconds later. Both tweens
+    /// are tracked so OnDestroy can kill them.
     /// </summary>
     void Speak(string seech, float nextActionDelay = 0, TweenCallback onSpeechEnd = null)
     {
@@ -456,10 +456,10 @@ public class Scene8Controller : MonoBehaviour
             _hippy.animator.Play("empty", layer: 1);
             if (onSpeechEnd != null)
             {
-                DOVirtual.DelayedCall(nextActionDelay, () =>
+                _destroyableTwins.Push(DOVirtual.DelayedCall(nextActionDelay, () =>
                 {
                     onSpeechEnd();
-                });
+                }));
             }
         }, false);
 

@@ -165,7 +165,12 @@ public class SpriteOrderAndLayerController : MonoBehaviour
 
         parentTransform.GetComponentsInChildrenRecursively<SpriteRenderer>(ref sprRenders);
 
-        min = sprRenders.Pop().sortingOrder;
+        SpriteRenderer first = sprRenders.Pop();
+        while (_ignoredParts.Contains(first.transform))
+        {
+            first = sprRenders.Pop();
+        }
+        min = first.sortingOrder;
         max = min;
 
         while (sprRenders.Count != 0)

@@ -13,14 +13,15 @@ public static class ToolsBuilder
         Build.Go("GameMode").Add<GameModeController>();
         Build.Go("NullTest").Add<NullTest>();
 
-        // Orders 0 (ignored), 2, 4 and 6 under the tool: its range is 2..6.
+        // Orders 2, 4 and 6 under the tool, and 0 on the ignored shadow, a grandchild under a group
+        // with no sprite, met first by the range: the range is 2..6.
         GameObject sprites = Build.Go("Sprites", -6, 2);
-        GameObject shadow = Build.Go("Shadow", -6, 1, sprites.transform);
-        Build.Sprite(shadow);
         Build.Sprite(Build.Go("Body", -6, 2, sprites.transform), 1, 1, 2);
         GameObject head = Build.Go("Head", -6, 3, sprites.transform);
         Build.Sprite(head, 1, 1, 4);
         Build.Sprite(Build.Go("Eye", -6, 3, head.transform), 0.2f, 0.2f, 6);
+        GameObject shadow = Build.Go("Shadow", -6, 1, Build.Go("Ground", -6, 1, sprites.transform).transform);
+        Build.Sprite(shadow);
         sprites.Add<SpriteOrderAndLayerController>(("_ignoredParts", new List<Transform> { shadow.transform }));
 
         // A cell prefab for CreateCellPoints, and a 2×2 grid cell whose points find their neighbours.

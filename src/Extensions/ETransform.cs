@@ -192,7 +192,7 @@ namespace Extensions
                     continue;
                 }
 
-                child.ChangeOrderRecursively(value);
+                child.ChangeOrderRecursively(value, ref ignoreList);
             }
 
             SpriteRenderer spriteRenderer = transform.GetComponent<SpriteRenderer>();
@@ -219,7 +219,7 @@ namespace Extensions
             float x = targetPos.x - transform.position.x;  // Определяем смещение относительно x
             float ySub = targetPos.y - transform.position.y; // Определяем смещение относительно y
             float angle = Mathf.Atan2(ySub, x) * Mathf.Rad2Deg; // Определяем угол для траектории
-            float step = x / (Mathf.Sin(2 * angle * Mathf.Deg2Rad) / Physics2D.gravity.magnitude); // Определяем скорость по формуле для параболы
+            float step = Mathf.Abs(x / (Mathf.Sin(2 * angle * Mathf.Deg2Rad) / Physics2D.gravity.magnitude)); // Определяем скорость по формуле для параболы
             float vx = Mathf.Sqrt(step) * Mathf.Cos(angle * Mathf.Deg2Rad) + offset.x; // Определяем из вектора скорость по x
             float vy = Mathf.Sqrt(step) * Mathf.Sin(angle * Mathf.Deg2Rad) + ySub + offset.y;// Определяем из вектора скорость по y
             float timePassed = x / vx; // Определяем время прохождения travelTime// Это время достижения конечной точки

@@ -68,7 +68,7 @@ namespace Scene10
                     StartCoroutine(IdentificationOfDifferencesAction());
                     break;
                 case SceneState.GoToTheMainDoor:
-                    StartCoroutine(GoToTheMainDoorAction());
+                    StartCoroutine("GoToTheMainDoorAction");
                     break;
             }
         }
@@ -149,7 +149,7 @@ namespace Scene10
             // Only the click that completes the set starts the final sequence.
             if (SetNextStateIfReady(SceneState.GoToTheMainDoor))
             {
-                StartCoroutine(GoToTheMainDoorAction());
+                StartCoroutine("GoToTheMainDoorAction");
                 isCanPlayerAction = false;
             }
 

@@ -178,6 +178,7 @@ namespace Scene9 {
             // Выключить подсветку шапки и снега
             if (snowPart != null) {
                 snowPart.EnabledOutline(false);
+                snowPart = null;
             }
             lightOnHat.Stop();
 

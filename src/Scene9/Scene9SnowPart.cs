@@ -31,7 +31,12 @@ namespace Scene9
 
         void Start()
         {
-            // The mode picks the input component: swipe in 5+ mode, tap otherwise.
+            // The mode picks the input component: swipe in 5+ mode, tap otherwise. A clone of a
+            // pooled part already has the one it was copied with.
+            if (GetComponent<DragBySwipe>() || GetComponent<DragByClick>())
+            {
+                return;
+            }
             if(hippoControll.is5PlusGameMode)
             {
                 gameObject.AddComponent<DragBySwipe>();

@@ -13,6 +13,14 @@ public static class Play
         Host.Run(script);
     }
 
+    /// <summary>Loads the scene before an age is chosen: the stored age is neither 2 nor 5.</summary>
+    public static void SceneWithoutAge(string scene, string script)
+    {
+        Scene("Map", "hard");
+        PlayerPrefs.SetInt("age_category", 0);
+        Host.Run("scene " + scene + "\n" + script);
+    }
+
     public static bool Traced(string text)
     {
         return Trace.Lines.Any(line => line.Contains(text));

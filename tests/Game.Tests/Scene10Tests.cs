@@ -42,6 +42,14 @@ public class Scene10Tests
         Assert.False(Play.Traced("InputSnowInHat"));
     }
 
+    // With every part out, the pool clones the first one, which takes its single swipe handler along.
+    [Fact]
+    public void ACloneOfABusyPartHasOneSwipeHandler()
+    {
+        Play.Scene("Scene10minigame9", "hard", "wait 1" + string.Concat(Enumerable.Repeat("\ncall SnowPool Scene9SnowPool.SpawnOnce", 13)));
+        Assert.Single(Host.Find("SnowPart1(Clone)").GetComponents<Evbelia.DragBySwipe>());
+    }
+
     // sceneData is the game's static progress and outlives Engine.Reset: each test starts it as a first visit.
     [Fact]
     public void ThreeStagesReachIceHillWithLevel9()

@@ -21,4 +21,11 @@ public class Scene11Tests
         Assert.Equal(10, Play.Level());
         Assert.False(Play.Traced("error:"));
     }
+
+    [Fact]
+    public void NoAgeChosenEndsTheIntroWithoutError()
+    {
+        Play.SceneWithoutAge("Scene11", "wait 7");
+        Assert.False(Play.Traced("error:"));
+    }
 }

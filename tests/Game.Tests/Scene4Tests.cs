@@ -27,6 +27,13 @@ public class Scene4Tests
     }
 
     [Fact]
+    public void NoAgeChosenEndsTheIntroWithoutError()
+    {
+        Play.SceneWithoutAge("Scene4", "wait 6");
+        Assert.False(Play.Traced("error:"));
+    }
+
+    [Fact]
     public void BallRestsWhereItLandsAndGoesBackThere()
     {
         Play.Scene("Scene4", "hard", Start + Eyes);

@@ -16,10 +16,20 @@ public class Scene6Tests
     [Fact]
     public void SnowballsDraggedOntoThePlacesReachIceHillWithLevel5()
     {
-        Play.Scene("Scene6", "hard", "wait 6.5\ndrag SnowBall1(Clone) point1\ndrag SnowBall2(Clone) point2\ndrag SnowBall3(Clone) point3\nwait 2.5");
+        // The doors that OpenDoors turns, CloseDoors turns back.
+        Play.Scene("Scene6", "hard", "call Door Door.OpenDoors\nwait 1.1\ncall Door Door.CloseDoors\nwait 1.1");
+        Assert.Equal(0, Mathf.Round(Host.Find("DoorLeft").transform.eulerAngles.y) % 360);
+        Host.Run("wait 6.5\ndrag SnowBall1(Clone) point1\ndrag SnowBall2(Clone) point2\ndrag SnowBall3(Clone) point3\nwait 2.5");
         Assert.Single(Trace.Lines, line => line.Contains("audio start hp-42"));
         Assert.True(Play.Traced("scene loaded IceHill"));
         Assert.Equal(5, Play.Level());
+        Assert.False(Play.Traced("error:"));
+    }
+
+    [Fact]
+    public void NoAgeChosenEndsTheIntroWithoutError()
+    {
+        Play.SceneWithoutAge("Scene6", "wait 7");
         Assert.False(Play.Traced("error:"));
     }
 

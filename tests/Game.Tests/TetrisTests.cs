@@ -57,6 +57,13 @@ public class TetrisTests
     }
 
     [Fact]
+    public void NoAgeChosenBriefsAndRunsWithoutError()
+    {
+        Play.SceneWithoutAge("Scene2minigame1", "wait 3");
+        Assert.False(Play.Traced("error:"));
+    }
+
+    [Fact]
     public void EachCornerReadsItsFreePlaceAndOffersPartsThatFitThere()
     {
         Play.Scene("Scene2minigame1", "hard", "wait 2");

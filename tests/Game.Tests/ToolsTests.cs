@@ -54,13 +54,15 @@ public class ToolsTests
     public void CellHelpersBuildLinkAndFillTheGrid()
     {
         Tools("call CellMaker CellPoint.CreateCellPoints\ncall Cell1 CellPoint.FindNearestCells\ncall Cell4 CellPoint.FindNearestCells\n"
-            + "call GridCell TetrisGridCell.FillCellArray\ncall GridCell TetrisGridCell._cellGrid");
+            + "call GridCell TetrisGridCell.FillCellArray\ncall GridCell TetrisGridCell.FillCellArray\ncall GridCell TetrisGridCell._cellGrid");
         Assert.Equal(6, Host.Find("Grid").transform.childCount);
         Assert.Equal(new Vector3(-5, -3, 0), Pos("Grid_point_1_2"));
         CellPoint c1 = Get<CellPoint>("Cell1"), c4 = Get<CellPoint>("Cell4");
         Assert.Equal(new[] { null, "Cell3", null, "Cell2" }, new[] { c1.UpperCell, c1.LowerCell, c1.LeftCell, c1.RightCell }.Select(c => c?.name));
         Assert.Equal(new[] { "Cell2", null, "Cell3", null }, new[] { c4.UpperCell, c4.LowerCell, c4.LeftCell, c4.RightCell }.Select(c => c?.name));
+        // A second fill reads the same four points again.
         Assert.True(Play.Traced("GridCell TetrisGridCell._cellGrid = [Cell1, Cell2, Cell3, Cell4]"));
+        Assert.False(Play.Traced("command failed"));
     }
 
     [Fact]
@@ -132,6 +134,12 @@ public class ToolsTests
         Host.Command("wait 1.1");
         Assert.Equal(new[] { 1f, 0.5f, 0.5f }, Parts.Take(3).Select(p => Get<SpriteRenderer>(p).color.a));
         Assert.False(fade.IsActive());
+
+        // A throw to a point below and to the right reaches its x.
+        Transform thrown = Host.Find("Pipe").transform;
+        Get<GameController>("Game").StartCoroutine(thrown.ProjectileMotion(new Vector2(4, 1), Vector2.zero, false, null));
+        Host.Command("wait 2");
+        Assert.InRange(thrown.position.x, 3.8f, 4.2f);
 
         Transform root = new GameObject("Root").transform, early = Child("Early", root);
         Child("Deep target", early);
