@@ -13,8 +13,9 @@ public static class ToolsBuilder
         Build.Go("GameMode").Add<GameModeController>();
         Build.Go("NullTest").Add<NullTest>();
 
-        // Orders 2, 4 and 6 under the tool, and 0 on the ignored shadow, a grandchild under a group
-        // with no sprite, met first by the range: the range is 2..6.
+        // Orders 2, 4 and 6 under the tool: its range is 2..6. The ignored shadow (order 0) is a
+        // grandchild under a group with no sprite, so the range meets it first and a shift reaches
+        // it only through the group.
         GameObject sprites = Build.Go("Sprites", -6, 2);
         Build.Sprite(Build.Go("Body", -6, 2, sprites.transform), 1, 1, 2);
         GameObject head = Build.Go("Head", -6, 3, sprites.transform);
