@@ -17,7 +17,7 @@ namespace Evbelia
         private Camera mainCamera;
         private Rigidbody2D rigidbody2D;
 
-        #region MunoBehaviour API
+        #region MonoBehaviour API
 
         void Start() {
             mainCamera = Camera.main;
