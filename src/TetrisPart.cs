@@ -47,7 +47,7 @@ public class TetrisPart : MonoBehaviour
     { get { return _successParticles; } }       
     public SpriteRenderer Sprite { get { return _partSprite; } }        
     public PartType Type { get { return _type; } }
-    public Collider2D PartСollider
+    public Collider2D PartCollider
     {
         get { return _collider; }
     }

@@ -396,7 +396,7 @@ public class TetrisPool : MonoBehaviour
                 {
                     // The collider is enabled only after the 0.7 s grow finishes, so the part
                     // can't be picked up mid-animation.
-                    currentPart.PartСollider.enabled = true;
+                    currentPart.PartCollider.enabled = true;
                 });
             }
             else if (suitableParts.Count == 2)
@@ -415,7 +415,7 @@ public class TetrisPool : MonoBehaviour
                     _partsOnPanel.Add(partOfType);
                     panelPoint.DOScale(Vector3.one, 0.7f).OnComplete(() =>
                     {
-                        partOfType.PartСollider.enabled = true;
+                        partOfType.PartCollider.enabled = true;
                     });
                 }
             }
@@ -440,7 +440,7 @@ public class TetrisPool : MonoBehaviour
                     _partsOnPanel.Add(partOfType);
                     panelPoint.DOScale(Vector3.one, 0.7f).OnComplete(() =>
                     {
-                        partOfType.PartСollider.enabled = true;
+                        partOfType.PartCollider.enabled = true;
                     });
                 }
             }
