@@ -21,7 +21,7 @@ public class CutScene2Controller : MonoBehaviour
 	/// Every tween started by the cutscene is pushed here so OnDestroy can kill the ones still
 	/// running when the scene unloads.
 	/// </summary>
-	private Stack<Tween> _destroyableTwins = new Stack<Tween>();
+	private Stack<Tween> _destroyableTweens = new Stack<Tween>();
 	private Transform _hippyTransform;
 
 	private void Awake ()
@@ -35,14 +35,14 @@ public class CutScene2Controller : MonoBehaviour
 		Speak ("hp-7", onSpeechEnd: () => {
 			_hippyAnim.SetTrigger ("walkLookUp");
 			AudioController.PlaySound ("WalkinOnSnow", AudioController.StreamGroup.FX, 1f, true);
-			_destroyableTwins.Push (_hippyTransform.DOMove (_climbPosition.position, 2f).SetEase (Ease.Linear).OnComplete (() => {
+			_destroyableTweens.Push (_hippyTransform.DOMove (_climbPosition.position, 2f).SetEase (Ease.Linear).OnComplete (() => {
 				AudioController.StopSound ("WalkinOnSnow");
 				AudioController.PlaySound ("failed_climb", AudioController.StreamGroup.FX);
 				// The clip length is read so the next step waits exactly as long as the failed
 				// climb animation.
 				float failClimbAnimLength = _hippyAnim.GetClipLength ("rock");
 				_hippyAnim.SetTrigger ("rock");
-				_destroyableTwins.Push (DOVirtual.DelayedCall (failClimbAnimLength, () => {
+				_destroyableTweens.Push (DOVirtual.DelayedCall (failClimbAnimLength, () => {
 					_hippyAnim.SetTrigger ("look_up");
 					Speak ("hp-8", onSpeechEnd: () => {
 						_hippyAnim.SetTrigger ("walk");
@@ -53,15 +53,15 @@ public class CutScene2Controller : MonoBehaviour
 						// The walk to the ice takes half the length of hp-9, so a 4 s clip gives a
 						// 2 s walk that ends mid-speech.
 						float walkSpeechDelay = LanguageAudio.GetSoundByName ("hp-9", true).length;
-						_destroyableTwins.Push (_hippyTransform.DOMove (_takeIcePosition.position, walkSpeechDelay / 2f).SetEase (Ease.Linear).OnComplete (() => {
+						_destroyableTweens.Push (_hippyTransform.DOMove (_takeIcePosition.position, walkSpeechDelay / 2f).SetEase (Ease.Linear).OnComplete (() => {
 							AudioController.StopSound ("WalkinOnSnow");
-							_destroyableTwins.Push (DOVirtual.DelayedCall (0.2f, () => {
+							_destroyableTweens.Push (DOVirtual.DelayedCall (0.2f, () => {
 								AudioController.PlaySound ("StoneFall", AudioController.StreamGroup.FX);
 							}));
 							_hippyAnim.SetTrigger ("take_sn");
 							// After 0.28 s the ice is parented to the hand slot, so from then on
 							// it follows the hand.
-							_destroyableTwins.Push (DOVirtual.DelayedCall (0.28f, () => {
+							_destroyableTweens.Push (DOVirtual.DelayedCall (0.28f, () => {
 								_icePart.SetParent (_hipHandSlot);
 
 							}));
@@ -77,8 +77,8 @@ public class CutScene2Controller : MonoBehaviour
 	/// </summary>
 	private void OnDestroy ()
 	{
-		while (_destroyableTwins.Count > 0) {
-			var dTween = _destroyableTwins.Pop ();
+		while (_destroyableTweens.Count > 0) {
+			var dTween = _destroyableTweens.Pop ();
 			if (dTween.IsActive () && dTween.IsPlaying ()) {
 				dTween.Kill ();
 			}
@@ -96,11 +96,11 @@ public class CutScene2Controller : MonoBehaviour
 
 		// PlaySound's return value is used as the delay in seconds before the mouth returns to
 		// "empty".
-		_destroyableTwins.Push (
+		_destroyableTweens.Push (
 			DOVirtual.DelayedCall (AudioController.PlaySound (speech, group: AudioController.StreamGroup.FX), () => {
 				_hippyAnim.Play ("empty", 1);
 				if (onSpeechEnd != null)
-					_destroyableTwins.Push (DOVirtual.DelayedCall (nextActionDelay, onSpeechEnd.Invoke, false));
+					_destroyableTweens.Push (DOVirtual.DelayedCall (nextActionDelay, onSpeechEnd.Invoke, false));
 			}, false));
 	}
 }

@@ -31,7 +31,7 @@ public class Scene2Controller : MonoBehaviour
 	bool _winTheGame;
 	private event System.Action _touchAction;
 
-	private Stack<Tween> _destroyableTwins = new Stack<Tween>();
+	private Stack<Tween> _destroyableTweens = new Stack<Tween>();
 
 	public TetrisPart TouchedPart {
 		get { return _touchedPart; }
@@ -67,8 +67,8 @@ public class Scene2Controller : MonoBehaviour
 
 	private void OnDestroy ()
 	{
-		while (_destroyableTwins.Count > 0) {
-			var dTween = _destroyableTwins.Pop ();
+		while (_destroyableTweens.Count > 0) {
+			var dTween = _destroyableTweens.Pop ();
 			if (dTween.IsActive () && dTween.IsPlaying ()) {
 				dTween.Kill ();
 			}
@@ -85,7 +85,7 @@ public class Scene2Controller : MonoBehaviour
 		var partsExit = DOTween.Sequence ().Append (_partsPanel.transform.DOLocalMoveX (0.2f, 0.15f)).Append (_partsPanel.transform.DOLocalMoveX (-9f, 0.9f));
 
 		Speak ("hp-16", 0, () => {
-			_destroyableTwins.Push (DOVirtual.DelayedCall (0.5f, () => {
+			_destroyableTweens.Push (DOVirtual.DelayedCall (0.5f, () => {
 				AudioController.PlaySound ("tetris_climb", AudioController.StreamGroup.FX);
 			}));
 			float walkSpeechDelay = _hAnimator.GetClipLength ("ice_cube");
@@ -240,11 +240,11 @@ public class Scene2Controller : MonoBehaviour
 	{
 		_hAnimator.Play ("talk_without_body", 1);
 
-		_destroyableTwins.Push (
+		_destroyableTweens.Push (
 			DOVirtual.DelayedCall (AudioController.PlaySound (seech, group: AudioController.StreamGroup.FX), () => {
 				_hAnimator.Play ("empty", 1);
 				if (onSpeechEnd != null)
-					_destroyableTwins.Push (DOVirtual.DelayedCall (nextActionDelay, onSpeechEnd.Invoke, false));
+					_destroyableTweens.Push (DOVirtual.DelayedCall (nextActionDelay, onSpeechEnd.Invoke, false));
 			}, false));
 	}
 

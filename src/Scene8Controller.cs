@@ -21,7 +21,7 @@ public class Scene8Controller : MonoBehaviour
     [SerializeField] Transform _upperExit;
     [SerializeField] Transform _lowerExit;
     [SerializeField] PauseButton _pButton;
-    Stack<Tween> _destroyableTwins = new Stack<Tween>();
+    Stack<Tween> _destroyableTweens = new Stack<Tween>();
     FingerTutorial _finger;
 
     int _failAttemptCount = 0;
@@ -165,9 +165,9 @@ public class Scene8Controller : MonoBehaviour
     /// </summary>
     private void OnDestroy()
     {
-        while (_destroyableTwins.Count > 0)
+        while (_destroyableTweens.Count > 0)
         {
-            var tween = _destroyableTwins.Pop();
+            var tween = _destroyableTweens.Pop();
             if (tween.IsActive() && tween.IsPlaying())
                 tween.Kill();
         }
@@ -283,7 +283,7 @@ public class Scene8Controller : MonoBehaviour
                             {
                                 delayHelpTween.KillIfPlaying();
                                 // Help appears 3 s after the speech, on unscaled time.
-                                _destroyableTwins.Push(delayHelpTween = DOVirtual.DelayedCall(3, () =>
+                                _destroyableTweens.Push(delayHelpTween = DOVirtual.DelayedCall(3, () =>
                                 {
                                     _hippy.ShowHelpOnTouch();
                                 },
@@ -297,7 +297,7 @@ public class Scene8Controller : MonoBehaviour
                         Speak(randomSpeech, onSpeechEnd: () =>
                         {
                             delayHelpTween.KillIfPlaying();
-                            _destroyableTwins.Push(delayHelpTween = DOVirtual.DelayedCall(3, () =>
+                            _destroyableTweens.Push(delayHelpTween = DOVirtual.DelayedCall(3, () =>
                             {
                                 _hippy.ShowHelpOnTouch();
                             },
@@ -456,13 +456,13 @@ public class Scene8Controller : MonoBehaviour
             _hippy.animator.Play("empty", layer: 1);
             if (onSpeechEnd != null)
             {
-                _destroyableTwins.Push(DOVirtual.DelayedCall(nextActionDelay, () =>
+                _destroyableTweens.Push(DOVirtual.DelayedCall(nextActionDelay, () =>
                 {
                     onSpeechEnd();
                 }));
             }
         }, false);
 
-        _destroyableTwins.Push(talkTween);
+        _destroyableTweens.Push(talkTween);
     }
 }
