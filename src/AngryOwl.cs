@@ -17,26 +17,26 @@ public class AngryOwl : TargetObject
 	}
 	protected override void OnEnable()
 	{
-		if (PlayerPrefs.GetInt("age_category") == 5)
+		if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
 		{
 			EasyTouch.On_Drag += Drag;
 			EasyTouch.On_DragStart += DragStart;
 			EasyTouch.On_TouchUp += TouchUp;
 		}
-		else if (PlayerPrefs.GetInt("age_category") == 2)
+		else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
 		{
 			EasyTouch.On_TouchStart += SimpleTap;
 		}
 	}
 	protected override void OnDisable()
 	{
-		if (PlayerPrefs.GetInt("age_category") == 5)
+		if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
 		{
 			EasyTouch.On_Drag -= Drag;
 			EasyTouch.On_DragStart -= DragStart;
 			EasyTouch.On_TouchUp -= TouchUp;
 		}
-		else if (PlayerPrefs.GetInt("age_category") == 2)
+		else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
 		{
 			EasyTouch.On_TouchStart -= SimpleTap;
 		}
@@ -46,7 +46,7 @@ public class AngryOwl : TargetObject
 	/// </summary>
 	protected override void FixedUpdate()
 	{
-		if (PlayerPrefs.GetInt("age_category") == 5)
+		if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
 			base.FixedUpdate();
 	}
 }

@@ -14,12 +14,12 @@ public class AngryOwlPlace : ObjectPoint
 	/// </summary>
 	protected override void OnEnable()
 	{
-		if (PlayerPrefs.GetInt("age_category") == 2)
+		if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
 			base.OnEnable();
 	}
 	protected override void OnDisable()
 	{
-		if (PlayerPrefs.GetInt("age_category") == 2)
+		if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
 			base.OnDisable();
 	}
 

@@ -8,13 +8,13 @@ public class BallForIcicle : TargetObject
     /// </summary>
     protected override void OnEnable()
     {
-        if (PlayerPrefs.GetInt("age_category") == 5)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             EasyTouch.On_Drag += Drag;
             EasyTouch.On_DragStart += DragStart;
             EasyTouch.On_TouchUp += TouchUp;
         }
-        else if (PlayerPrefs.GetInt("age_category") == 2)
+        else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             EasyTouch.On_TouchStart += SimpleTap;
         }
@@ -22,13 +22,13 @@ public class BallForIcicle : TargetObject
 
     protected override void OnDisable()
     {
-        if (PlayerPrefs.GetInt("age_category") == 5)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             EasyTouch.On_Drag -= Drag;
             EasyTouch.On_DragStart -= DragStart;
             EasyTouch.On_TouchUp -= TouchUp;
         }
-        else if (PlayerPrefs.GetInt("age_category") == 2)
+        else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             EasyTouch.On_TouchStart -= SimpleTap;
         }       
@@ -39,7 +39,7 @@ public class BallForIcicle : TargetObject
     /// </summary>
     protected override void FixedUpdate()
     {
-        if (PlayerPrefs.GetInt("age_category") == 5)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             base.FixedUpdate();
         }

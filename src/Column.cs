@@ -38,7 +38,7 @@ public class Column : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        if(PlayerPrefs.GetInt("age_category") == 2)
+        if(PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             EasyTouch.On_TouchStart += OnColumn;
         }
@@ -50,7 +50,7 @@ public class Column : MonoBehaviour
 
     private void OnDisable()
     {
-        if (PlayerPrefs.GetInt("age_category") == 2)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             EasyTouch.On_TouchStart -= OnColumn;
         }

@@ -34,7 +34,7 @@ public class LightWorm : MonoBehaviour
         dragging = GetComponent<LightWormDrag>();
         tapping = GetComponent<LightWormTap>();
 
-        if (PlayerPrefs.GetInt("age_category") == 2)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             dragging.enabled = false;
             tapping.OnWormPick += OnWormAction;

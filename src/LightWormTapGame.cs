@@ -8,7 +8,7 @@ public class LightWormTapGame : MonoBehaviour
 
     void OnEnable()
     {
-        if (PlayerPrefs.GetInt("age_category") == 2)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             EasyTouch.On_TouchStart += OnTouchStart;
         }
@@ -16,7 +16,7 @@ public class LightWormTapGame : MonoBehaviour
     
     void OnDisable()
     {
-        if (PlayerPrefs.GetInt("age_category") == 2)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             EasyTouch.On_TouchStart -= OnTouchStart;
         }

@@ -22,9 +22,9 @@ public class Scene11Controller : MonoBehaviour
 	private void Start()
 	{
 		// Both age lists are the same. Any other category leaves introSound null.
-		if (PlayerPrefs.GetInt("age_category") == 5)
+		if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
 			introSound = new[] { "hp-71", "hp-72", "hp-73" };
-		else if (PlayerPrefs.GetInt("age_category") == 2)
+		else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
 			introSound = new[] { "hp-71", "hp-72", "hp-73" };
 		SwitchGameStage(stage.intro);
 	}
@@ -150,7 +150,7 @@ public class Scene11Controller : MonoBehaviour
 
 		FingerTutorial minigameFeather = null;
 		// Tap mode loops owl then telescope 4 times. Drag mode loops the drag twice.
-		if (PlayerPrefs.GetInt("age_category") == 2)
+		if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
 		{
 			minigameFeather = new FingerTutorial
 			(
@@ -159,7 +159,7 @@ public class Scene11Controller : MonoBehaviour
 			).SetLoops(4);
 
 		}
-		else if (PlayerPrefs.GetInt("age_category") == 5)
+		else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
 		{
 			minigameFeather = new FingerTutorial(new DragNDrop(new[] { owl, telescope }, 1.5f).SetLoops(2, LoopType.Restart));
 		}

@@ -49,9 +49,9 @@ public class Scene2Controller : MonoBehaviour
 		_tGrid.OnTetrisCollect += TetrisCollectHolder;
 		// Only age categories 2 and 5 get an input handler, and 2 places a part with a tap instead
 		// of a drag.
-		if (PlayerPrefs.GetInt ("age_category") == 2) {
+		if (PlayerPrefs.GetInt ("age_category") == (int)AgeCategory.preschool) {
 			_touchAction += TouchControllerTwoPlus;
-		} else if (PlayerPrefs.GetInt ("age_category") == 5) {
+		} else if (PlayerPrefs.GetInt ("age_category") == (int)AgeCategory.junior) {
 			_touchAction += TouchControllerFivePlus;
 		}
 	}
@@ -215,14 +215,14 @@ public class Scene2Controller : MonoBehaviour
 	{
 		// This needs at least two parts on the panel, and the finger starts at the second one.
 		Vector3 source = _tPool.PartsOnPanel [1].Sprite.transform.position;
-		if (PlayerPrefs.GetInt ("age_category") == 2) {
+		if (PlayerPrefs.GetInt ("age_category") == (int)AgeCategory.preschool) {
 
 			_finger = new FingerTutorial (new Tap (source, false));
 
 			Speak ("hp-91", 0, () => {
 				UpdateHelpTimer ();
 			});
-		} else if (PlayerPrefs.GetInt ("age_category") == 5) {
+		} else if (PlayerPrefs.GetInt ("age_category") == (int)AgeCategory.junior) {
 			Vector3 target = _tGrid.Grid [3, 2].CellTransform.position;
 
 			_finger = new FingerTutorial (new DragNDrop (source, target, 1f));

@@ -38,11 +38,11 @@ public class Scene3Controller : MonoBehaviour
     {
         // Category 5 drags pieces and category 2 taps them; Tutorial, SnowFlake, BallForIcicle and
         // SnowFlakePlace use the same split. Other values leave introSound unset.
-        if (PlayerPrefs.GetInt("age_category") == 5)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             introSound = "hp-21";
         }
-        else if (PlayerPrefs.GetInt("age_category") == 2)
+        else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             introSound = "hp-20";
         }
@@ -184,7 +184,7 @@ public class Scene3Controller : MonoBehaviour
         var start = GameObject.Find("point1").transform;
         var end = GameObject.Find("object1(Clone)").transform;
         OBTAVEL_Tutorials.FingerTutorial tutorial = null;
-        if (PlayerPrefs.GetInt("age_category") == 2)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             // Tap mode shows tapping the piece, then its point, four times. Drag mode shows one
             // 1.5 s drag, repeated twice.
@@ -193,7 +193,7 @@ public class Scene3Controller : MonoBehaviour
                        new Tap(start)
                        ).SetLoops(4);
         }
-        else if (PlayerPrefs.GetInt("age_category") == 5)
+        else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             tutorial = new OBTAVEL_Tutorials.FingerTutorial(
                        new DragNDrop(new Transform[] { end, start }, 1.5f, PathType.Linear).SetLoops(2, LoopType.Restart)

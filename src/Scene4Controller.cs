@@ -32,12 +32,12 @@ public class Scene4Controller : MonoBehaviour
     {
         // Only age categories 5 and 2 pick intro clips; any other value leaves both clip names
         // null.
-        if(PlayerPrefs.GetInt("age_category") == 5)
+        if(PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             introSound1 = "hp-25";
             introSound2 = "hp-30";
         }
-        else if(PlayerPrefs.GetInt("age_category") == 2)
+        else if(PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             introSound1 = "hp-24";
             introSound2 = "hp-29";
@@ -205,12 +205,12 @@ public class Scene4Controller : MonoBehaviour
 
         // Age 2 is shown two taps repeated 4 times; age 5 a drag between the same points repeated
         // 2 times.
-        if(PlayerPrefs.GetInt("age_category") == 2)
+        if(PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             tutorial = new FingerTutorial(new Tap(peppa2eyes), new Tap(peppa1eye))
             .SetLoops(4);
         }
-        else if (PlayerPrefs.GetInt("age_category") == 5)
+        else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             tutorial = new FingerTutorial(new DragNDrop(new Transform[] { peppa2eyes, peppa1eye }, 1.5f))
             .SetLoops(2);

@@ -45,7 +45,7 @@ public class Scene5 : MonoBehaviour
     {
         Instance = this;
 
-        if(PlayerPrefs.GetInt("age_category") == 2)
+        if(PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             // Age 2 sees a looping tap on the first waypoint; other ages see a looping swipe
             // between the first two.
@@ -100,7 +100,7 @@ public class Scene5 : MonoBehaviour
         var t = AudioController.PlaySound(new string[] { "hp-34", "hp-35" }, 0f, AudioController.StreamGroup.FX, 1);
         yield return new WaitForSeconds(t);
 
-        if (PlayerPrefs.GetInt("age_category") == 2)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             t = AudioController.PlaySound("hp-36", AudioController.StreamGroup.FX, 1, false, 1);
         }

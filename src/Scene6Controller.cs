@@ -25,11 +25,11 @@ public class Scene6Controller : MonoBehaviour
     void Start()
     {
         // Only ages 5 and 2 set the intro clips; any other value leaves the array null.
-        if(PlayerPrefs.GetInt("age_category") == 5)
+        if(PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             introSound = new string[] { "hp-38", "hp-40" };
         }
-        else if (PlayerPrefs.GetInt("age_category") == 2)
+        else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             introSound = new string[] { "hp-38", "hp-39" };
         }
@@ -135,12 +135,12 @@ public class Scene6Controller : MonoBehaviour
 
         FingerTutorial tutorial = null;
 
-        if (PlayerPrefs.GetInt("age_category") == 2)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             tutorial = new FingerTutorial(new Tap(peppa2eyes), new Tap(peppa1eye))
             .SetLoops(4);
         }
-        else if (PlayerPrefs.GetInt("age_category") == 5)
+        else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             tutorial = new FingerTutorial(new DragNDrop(new Transform[] { peppa2eyes, peppa1eye }, 1.5f))
             .SetLoops(2);

@@ -39,7 +39,7 @@ public partial class Scene7 : MonoBehaviour
     {
         // Assigned in Awake so worm scripts can use it from Start onward.
         Instance = this;
-        if (PlayerPrefs.GetInt("age_category") == 2)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             // Tap mode reads two waypoints; drag mode uses the whole array.
             finger = new FingerTutorial(
@@ -79,7 +79,7 @@ public partial class Scene7 : MonoBehaviour
         
         yield return new WaitForSeconds(t);
         
-        if (PlayerPrefs.GetInt("age_category") == 2)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             t = AudioController.PlaySound("hp-46");
         }

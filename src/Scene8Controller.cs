@@ -138,14 +138,14 @@ public class Scene8Controller : MonoBehaviour
 
         // The age category picks the melody pool and the tune length range. Age 2 plays 2 to 3
         // notes and age 5 plays 3 to 5. Both start at the maximum.
-        if (PlayerPrefs.GetInt("age_category") == 2)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             _randomMelodies = new RandomList<int[]>(_twoAgeMelodies);
             _notesToRepeatCount = 3;
             _maxNotesToRepeat = _notesToRepeatCount;
             _minNotesToRepeat = 2;
         }
-        else if (PlayerPrefs.GetInt("age_category") == 5)
+        else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             _randomMelodies = new RandomList<int[]>(_fiveAgeMelodies);
             _notesToRepeatCount = 5;

@@ -20,13 +20,13 @@ public class SnowBall : TargetObject
     #region Protected functions
     protected override void OnEnable()
     {
-        if (PlayerPrefs.GetInt("age_category") == 5)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             EasyTouch.On_Drag += Drag;
             EasyTouch.On_DragStart += DragStart;
             EasyTouch.On_TouchUp += TouchUp;
         }
-        else if (PlayerPrefs.GetInt("age_category") == 2)
+        else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             EasyTouch.On_TouchStart += SimpleTap;
         }
@@ -38,13 +38,13 @@ public class SnowBall : TargetObject
     /// </summary>
     protected override void OnDisable()
     {
-        if (PlayerPrefs.GetInt("age_category") == 5)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             EasyTouch.On_Drag -= Drag;
             EasyTouch.On_DragStart -= DragStart;
             EasyTouch.On_TouchUp -= TouchUp;
         }
-        else if (PlayerPrefs.GetInt("age_category") == 2)
+        else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             EasyTouch.On_TouchStart -= SimpleTap;
         }
@@ -55,7 +55,7 @@ public class SnowBall : TargetObject
     /// </summary>
     protected override void FixedUpdate()
     {
-        if (PlayerPrefs.GetInt("age_category") == 5)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             base.FixedUpdate();
         }

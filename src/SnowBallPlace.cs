@@ -8,7 +8,7 @@ public class SnowBallPlace : ObjectPoint
     /// </summary>
     protected override void OnEnable()
     {
-        if (PlayerPrefs.GetInt("age_category") == 2)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             base.OnEnable();
         }
@@ -16,7 +16,7 @@ public class SnowBallPlace : ObjectPoint
 
     protected override void OnDisable()
     {
-        if (PlayerPrefs.GetInt("age_category") == 2)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             base.OnDisable();
         }

@@ -22,13 +22,13 @@ public class SnowFlake : TargetObject
     /// </summary>
     protected override void OnEnable()
     {
-        if (PlayerPrefs.GetInt("age_category") == 5)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             EasyTouch.On_Drag += Drag;
             EasyTouch.On_DragStart += DragStart;
             EasyTouch.On_TouchUp += TouchUp;
         }
-        else if (PlayerPrefs.GetInt("age_category") == 2)
+        else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             EasyTouch.On_TouchStart += SimpleTap;
         }
@@ -37,13 +37,13 @@ public class SnowFlake : TargetObject
 
     protected override void OnDisable()
     {
-        if (PlayerPrefs.GetInt("age_category") == 5)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             EasyTouch.On_Drag -= Drag;
             EasyTouch.On_DragStart -= DragStart;
             EasyTouch.On_TouchUp -= TouchUp;
         }
-        else if (PlayerPrefs.GetInt("age_category") == 2)
+        else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             EasyTouch.On_TouchStart -= SimpleTap;
         }
@@ -54,7 +54,7 @@ public class SnowFlake : TargetObject
     /// </summary>
     protected override void FixedUpdate()
     {
-        if (PlayerPrefs.GetInt("age_category") == 5)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
             base.FixedUpdate();
         }

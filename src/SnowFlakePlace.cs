@@ -30,7 +30,7 @@ public class SnowFlakePlace : ObjectPoint
     /// </summary>
     protected override void OnEnable()
     {
-        if (PlayerPrefs.GetInt("age_category") == 2)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             base.OnEnable();
         }
@@ -39,7 +39,7 @@ public class SnowFlakePlace : ObjectPoint
 
     protected override void OnDisable()
     {
-        if (PlayerPrefs.GetInt("age_category") == 2)
+        if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
             base.OnDisable();
         }

@@ -54,7 +54,7 @@ namespace Scene10
                 identificationTouch.gameObject.SetActive(true);
 
                 // Age category 5 gets no hint light.
-                if (lightFor2plus && PlayerPrefs.GetInt("age_category") != 5)
+                if (lightFor2plus && PlayerPrefs.GetInt("age_category") != (int)AgeCategory.junior)
                 {
                     lightFor2plus.gameObject.SetActive(true);
                 }
@@ -101,7 +101,7 @@ namespace Scene10
                 maskRenderer.enabled = true;
                 GetComponent<CircleCollider2D>().enabled = true;
 
-                if (PlayerPrefs.GetInt("age_category") != 5)
+                if (PlayerPrefs.GetInt("age_category") != (int)AgeCategory.junior)
                 {
                     lightFor2plus.Play();
                 }
@@ -110,7 +110,7 @@ namespace Scene10
 
         public IEnumerator OpenDoorAction()
         {
-            if (lightFor2plus && PlayerPrefs.GetInt("age_category") != 5)
+            if (lightFor2plus && PlayerPrefs.GetInt("age_category") != (int)AgeCategory.junior)
             {
                 lightFor2plus.Stop();
             }

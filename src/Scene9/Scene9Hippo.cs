@@ -49,7 +49,7 @@ namespace Scene9 {
 
         #region MonoBehaviour API
         private void Awake() {
-            is5PlusGameMode = PlayerPrefs.GetInt("age_category") == 5;
+            is5PlusGameMode = PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior;
         }
 
         void Start() {
