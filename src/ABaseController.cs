@@ -66,7 +66,7 @@ public abstract class ABaseController : MonoBehaviour
         }
     }
 
-    protected void ReleseObject()
+    protected void ReleaseObject()
     {
         this._takenObject = null;
     }

@@ -31,8 +31,8 @@ public class IceHillController : ABaseController
     [SerializeField] private Text _timer = null;
     [SerializeField] private Text _speedUI = null;
 
-    private Transform _leftSleightEdge;
-    private Transform _rightSleightEdge;
+    private Transform _leftSleighEdge;
+    private Transform _rightSleighEdge;
     private List<Transform> _waveList;
     private Stack<Tween> _destroyableTweens;
     private Dictionary<GameObject, List<Tween>> _stoppingTween;
@@ -42,10 +42,10 @@ public class IceHillController : ABaseController
     private float _startSleighPos;
     private float _acceleration;
     private float _fullDistToEdge;
-    private float _maxAngel;
+    private float _maxAngle;
     private float _startPosX;
     private float _startPosXItem;
-    private float _endtPosXItem;
+    private float _endPosXItem;
     private float _time;
     private float _currMovingSpeed;
     private bool _startMovingItem;
@@ -83,8 +83,8 @@ public class IceHillController : ABaseController
     }
     protected override void InitStart()
     {
-        this._leftSleightEdge = this._sleigh.transform.Find("leftEdge");
-        this._rightSleightEdge = this._sleigh.transform.Find("rightEdge");
+        this._leftSleighEdge = this._sleigh.transform.Find("leftEdge");
+        this._rightSleighEdge = this._sleigh.transform.Find("rightEdge");
         this._currMovingSpeed = BASE_SPEED;
         this.destroyableTweens = this._destroyableTweens;
         this._startPosXItem = this._sleighItem.position.x;
@@ -94,7 +94,7 @@ public class IceHillController : ABaseController
         // 4.5 is the same outer x limit used for tilting in SetAngleOfSleigh.
         this._fullDistToEdge = 4.5f - this._sleigh.transform.position.x;
         this._acceleration = 1f;
-        this._endtPosXItem = 4.35f;
+        this._endPosXItem = 4.35f;
         // Tilt stays off during the gate entry until the tutorial delay clears it.
         this._stopChangeAngle = true;
         this._oldPos = new Vector2(x, y);
@@ -113,17 +113,17 @@ public class IceHillController : ABaseController
             yield return null;
         }
 
-        // Clearing this stops MoveFiishFlag once the sleigh has stopped.
+        // Clearing this stops MoveFinishFlag once the sleigh has stopped.
         this._finishMove = false;
     }
-    private void SleightReachedFinish()
+    private void SleighReachedFinish()
     {
         // Clearing this first makes FillingProgress return early, so the finish sequence runs only
         // once.
         this._startMovingItem = false;
         this.stopGen = true;
 
-        ObstaclesGenerator.Instance.ReleseAllObstacles();
+        ObstaclesGenerator.Instance.ReleaseAllObstacles();
         this.HideUI();
 
         this._finishMove = true;
@@ -140,7 +140,7 @@ public class IceHillController : ABaseController
             MapController.instance.UnlockLevel(13);
         });
     }
-    private void MoveFiishFlag()
+    private void MoveFinishFlag()
     {
         if (!this._finishMove) { return; }
 
@@ -159,7 +159,7 @@ public class IceHillController : ABaseController
         }
         else
         {
-            this.SleightReachedFinish();
+            this.SleighReachedFinish();
         }
     }
     private void StartMovingSleighItem()
@@ -167,15 +167,15 @@ public class IceHillController : ABaseController
         if (!this._startMovingItem) { return; }
 
         float currentProgress = this._progressFiller.GetComponent<Image>().fillAmount * 100 / 1;
-        float currentPosition = (this._endtPosXItem * currentProgress) / 100;
+        float currentPosition = (this._endPosXItem * currentProgress) / 100;
         // Fill 0.5 puts the item halfway between its start x and 4.35.
-        float currentPositionX = Mathf.Lerp(this._startPosXItem, this._endtPosXItem, this._progressFiller.GetComponent<Image>().fillAmount);
+        float currentPositionX = Mathf.Lerp(this._startPosXItem, this._endPosXItem, this._progressFiller.GetComponent<Image>().fillAmount);
         this._sleighItem.position = new Vector3(currentPositionX, this._sleighItem.position.y);
     }
-    public bool CheckPosObstackle(float obstacleXpos)
+    public bool CheckPosObstacle(float obstacleXpos)
     {
         // The bounds are strict, so an obstacle exactly on an edge counts as outside the sleigh.
-        return obstacleXpos > this._leftSleightEdge.position.x && obstacleXpos < this._rightSleightEdge.position.x;
+        return obstacleXpos > this._leftSleighEdge.position.x && obstacleXpos < this._rightSleighEdge.position.x;
     }
 
 
@@ -260,9 +260,9 @@ public class IceHillController : ABaseController
         {
             // Example: x = 3.5 gives 1.0, then 48.8%, so the angle is about 9.2°. |x| = 2.45 gives
             // 0° and 4.5 gives ±18°. Outside this band the last angle is kept.
-            float currentPositon = 2.05f - (Mathf.Abs(this._sleigh.position.x) - 2.45f);
+            float currentPosition = 2.05f - (Mathf.Abs(this._sleigh.position.x) - 2.45f);
             float maxAngle = this._sleigh.position.x < 0 ? -18 : 18;
-            float currentPercent = (currentPositon * 100) / 2.05f;
+            float currentPercent = (currentPosition * 100) / 2.05f;
             float angleQuantity = (currentPercent * 1) / 100;
             float newAngle = Mathf.LerpAngle(maxAngle, 0, angleQuantity);
             this._sleigh.transform.eulerAngles = Vector3.forward * newAngle;
@@ -309,7 +309,7 @@ public class IceHillController : ABaseController
 
         this.SetAngleOfSleigh();
         this.StartMovingSleighItem();
-        this.MoveFiishFlag();
+        this.MoveFinishFlag();
     }
 
     protected override void OnTouchDown()
@@ -331,7 +331,7 @@ public class IceHillController : ABaseController
         switch (this._currentState)
         {
             case SleighRunnerState.NONE:
-                this.ReleseObject();
+                this.ReleaseObject();
                 break;
         }
     }

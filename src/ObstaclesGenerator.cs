@@ -34,12 +34,12 @@ public class ObstaclesGenerator : MonoBehaviour
         this.StartCoroutine(this.Generation());
     }
 
-    public void ReleseAllObstacles()
+    public void ReleaseAllObstacles()
     {
         IceHillController.Instance.updateObstacles = false;
         while (this._movingObstacles.Count > 0)
         {
-            this.ReleseObstacle(this._movingObstacles[0]);
+            this.ReleaseObstacle(this._movingObstacles[0]);
         }
     }
 
@@ -76,14 +76,14 @@ public class ObstaclesGenerator : MonoBehaviour
             if (!this._passedObstacles.Contains(obstacle) && obstacle.position.z >= hill.sleigh.position.z)
             {
                 this._passedObstacles.Add(obstacle);
-                this.ChangeSpeed(hill, hill.CheckPosObstackle(obstacle.position.x)
+                this.ChangeSpeed(hill, hill.CheckPosObstacle(obstacle.position.x)
                     ? IceHillController.BASE_SPEED
                     : Mathf.Clamp(hill.currMovingSpeed + this._speedUpStep, IceHillController.BASE_SPEED, IceHillController.MAX_SPEED));
             }
 
             if (obstacle.position.z > IceHillController.BOUNDARY_VALUE)
             {
-                this.ReleseObstacle(obstacle);
+                this.ReleaseObstacle(obstacle);
             }
         }
     }
@@ -96,7 +96,7 @@ public class ObstaclesGenerator : MonoBehaviour
         hill.destroyableTweens.Push(this._speedTween);
     }
 
-    private void ReleseObstacle(Transform obstacle)
+    private void ReleaseObstacle(Transform obstacle)
     {
         obstacle.gameObject.SetActive(false);
         this._movingObstacles.Remove(obstacle);
