@@ -236,12 +236,12 @@ public class Scene2Controller : MonoBehaviour
 
 
 
-	public void Speak (string seech, float nextActionDelay = 0, TweenCallback onSpeechEnd = null)
+	public void Speak (string speech, float nextActionDelay = 0, TweenCallback onSpeechEnd = null)
 	{
 		_hAnimator.Play ("talk_without_body", 1);
 
 		_destroyableTweens.Push (
-			DOVirtual.DelayedCall (AudioController.PlaySound (seech, group: AudioController.StreamGroup.FX), () => {
+			DOVirtual.DelayedCall (AudioController.PlaySound (speech, group: AudioController.StreamGroup.FX), () => {
 				_hAnimator.Play ("empty", 1);
 				if (onSpeechEnd != null)
 					_destroyableTweens.Push (DOVirtual.DelayedCall (nextActionDelay, onSpeechEnd.Invoke, false));

@@ -37,8 +37,8 @@ public class Scene8Controller : MonoBehaviour
         "uv-hp-56","uv-hp-59","uv-hp-60",
     };
 
-    RandomList<string> _randSuccessSpeaches;
-    RandomList<string> _randFailSpeaches;
+    RandomList<string> _randSuccessSpeeches;
+    RandomList<string> _randFailSpeeches;
 
     [SerializeField] ButtonStalactite _note1;
     [SerializeField] ButtonStalactite _note2;
@@ -94,8 +94,8 @@ public class Scene8Controller : MonoBehaviour
 
     private void Awake()
     {
-        _randSuccessSpeaches = new RandomList<string>(_successfulSpeeches);
-        _randFailSpeaches = new RandomList<string>(_failSpeeches);
+        _randSuccessSpeeches = new RandomList<string>(_successfulSpeeches);
+        _randFailSpeeches = new RandomList<string>(_failSpeeches);
 
         _shakeDuration = _note1.Animator.GetClipLength("shake_and_light");
 
@@ -177,7 +177,7 @@ public class Scene8Controller : MonoBehaviour
     /// Intro tune for the briefing. Notes start 0.3 s apart, so the first plays at 0.3 s and the
     /// seventh at 2.1 s.
     /// </summary>
-    private void PlayStatrtMelody()
+    private void PlayStartMelody()
     {
         float delay = 0;
         for (var i = 0; i < _startMelody.Length; i++)
@@ -202,7 +202,7 @@ public class Scene8Controller : MonoBehaviour
     {
         // Icicles and the hippo ignore taps while the tune plays. They are enabled again one shake
         // after the last note.
-        SetStalCollisersStates(false);
+        SetStalCollidersStates(false);
         _hippy.Collider.enabled = false;
         int[] currentMelody = null;
 
@@ -248,7 +248,7 @@ public class Scene8Controller : MonoBehaviour
                     _hippy.Collider.enabled = true;
 
                     if (activateButtonsOnEnd)
-                        SetStalCollisersStates(true);
+                        SetStalCollidersStates(true);
 
                     onMelodyPlay?.Invoke();
                 });
@@ -293,7 +293,7 @@ public class Scene8Controller : MonoBehaviour
                     }
                     else
                     {
-                        var randomSpeech = _randFailSpeaches.Get();
+                        var randomSpeech = _randFailSpeeches.Get();
                         Speak(randomSpeech, onSpeechEnd: () =>
                         {
                             delayHelpTween.KillIfPlaying();
@@ -322,7 +322,7 @@ public class Scene8Controller : MonoBehaviour
                     DOVirtual.DelayedCall(0.5f, () =>
                     {
                         _touchedMelody.Clear();
-                        var randomSpeech = _randSuccessSpeaches.Get();
+                        var randomSpeech = _randSuccessSpeeches.Get();
                         Speak(randomSpeech, onSpeechEnd: () =>
                         {
                             PlayMelody(playNewMelody: true);
@@ -336,7 +336,7 @@ public class Scene8Controller : MonoBehaviour
                     print("Ура мы смогли повторить все мелодии!");
                 }
 
-                SetStalCollisersStates(false);
+                SetStalCollidersStates(false);
                 return false;
             }
         }
@@ -352,7 +352,7 @@ public class Scene8Controller : MonoBehaviour
         _notesToRepeatCount = result == ResultOfRepeat.Success ? Mathf.Clamp(_notesToRepeatCount + 1, minNotesCount, maxNotesCount) : Mathf.Clamp(_notesToRepeatCount - 1, minNotesCount, maxNotesCount);
     }
 
-    public void SetStalCollisersStates(bool state)
+    public void SetStalCollidersStates(bool state)
     {
         foreach (var stalactite in _stalactites)
         {
@@ -362,7 +362,7 @@ public class Scene8Controller : MonoBehaviour
 
     private void Briefing()
     {
-        PlayStatrtMelody();
+        PlayStartMelody();
 
         AudioController.PlaySound("WalkongOnIce", volume: 0.6f);
         _hippy.animator.SetTrigger("walkLookUp");
@@ -381,7 +381,7 @@ public class Scene8Controller : MonoBehaviour
                     PlayMelody(playNewMelody: true, onMelodyPlay: () =>
                     {
                         _hippy.Collider.enabled = true;
-                        SetStalCollisersStates(true);
+                        SetStalCollidersStates(true);
                     }, activateButtonsOnEnd: false);
                 });
             });
@@ -448,10 +448,10 @@ public class Scene8Controller : MonoBehaviour
     /// layer 1 returns to "empty". onSpeechEnd runs nextActionDelay seconds later. Both tweens
     /// are tracked so OnDestroy can kill them.
     /// </summary>
-    void Speak(string seech, float nextActionDelay = 0, TweenCallback onSpeechEnd = null)
+    void Speak(string speech, float nextActionDelay = 0, TweenCallback onSpeechEnd = null)
     {
         _hippy.animator.Play("talk_without_body", layer: 1);
-        var talkTween = DOVirtual.DelayedCall(AudioController.PlaySound(seech), () =>
+        var talkTween = DOVirtual.DelayedCall(AudioController.PlaySound(speech), () =>
         {
             _hippy.animator.Play("empty", layer: 1);
             if (onSpeechEnd != null)
