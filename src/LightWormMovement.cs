@@ -23,7 +23,7 @@ public class LightWormMovement : MonoBehaviour
 
     void Start()
     {
-        ChangeTargetDestinarion();
+        ChangeTargetDestination();
         CalculateChangeTargetDelay();
     }
     
@@ -42,11 +42,11 @@ public class LightWormMovement : MonoBehaviour
         {
             timer = 0;
             CalculateChangeTargetDelay();
-            ChangeTargetDestinarion();
+            ChangeTargetDestination();
         }
     }
 
-    private void ChangeTargetDestinarion()
+    private void ChangeTargetDestination()
     {
         destinationPoint = WalkArea.GetRandomPoint();
         float distance = Vector3.Distance(transform.position, destinationPoint);
@@ -54,9 +54,9 @@ public class LightWormMovement : MonoBehaviour
         // A target closer than distanceRestriction is moved to that distance from the worm.
         if (distance < distanceRestriction)
         {
-            float angel = Mathf.Atan2(destinationPoint.y - transform.position.y, destinationPoint.x - transform.position.x);
-            float positionX = (transform.position.x + Mathf.Cos(angel) * distanceRestriction);
-            float positionY = (transform.position.y + Mathf.Sin(angel) * distanceRestriction);
+            float angle = Mathf.Atan2(destinationPoint.y - transform.position.y, destinationPoint.x - transform.position.x);
+            float positionX = (transform.position.x + Mathf.Cos(angle) * distanceRestriction);
+            float positionY = (transform.position.y + Mathf.Sin(angle) * distanceRestriction);
             destinationPoint = new Vector2(positionX, positionY);
         }
     }
