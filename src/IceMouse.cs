@@ -13,7 +13,7 @@ public class IceMouse : MonoBehaviour
         ice.DOFade(value, time);
     }
 
-    public void MoveToExtit()
+    public void MoveToExit()
     {
         // These are world positions. Each Vector2 becomes a Vector3 with z = 0, and the mouse
         // follows a smooth curve through them in 1.5 s.

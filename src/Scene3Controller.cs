@@ -163,7 +163,7 @@ public class Scene3Controller : MonoBehaviour
         // The ice around the mouse melts, then the mouse runs out through the open door (1.5 s).
         mouse.MeltIce(0, 1);
         yield return new WaitForSeconds(1);
-        mouse.MoveToExtit();
+        mouse.MoveToExit();
         yield return new WaitForSeconds(1.5f);
 
         // Ends the intro coroutine if it is still running. This coroutine has no yield after this
