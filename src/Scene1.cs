@@ -66,12 +66,12 @@ public class Scene1 : MonoBehaviour
     IEnumerator Action()
     {
         peppaAnimator.SetTrigger("skate");
-        var lenghtSound = AudioController.PlaySound(new[] { "n-1", "n-2", "n-3" }, 0.2f, AudioController.StreamGroup.VOICE);
+        var soundLength = AudioController.PlaySound(new[] { "n-1", "n-2", "n-3" }, 0.2f, AudioController.StreamGroup.VOICE);
         // Each crowd member starts its walk after its own random delay of up to 1 s, so they don't
         // move in step.
         for (int i = 0; i < crowd.Length; i++)
         {
-            StartCoroutine(InitCrow(i));
+            StartCoroutine(InitCrowd(i));
         }
         yield return null;
         // Laughs start after 3 s and repeat every 2 s until the first narration ends and
@@ -91,33 +91,33 @@ public class Scene1 : MonoBehaviour
             {
                 peppaTransform.transform.localScale = new Vector2(peppaTransform.localScale.x * -1, peppaTransform.localScale.y);
             }).SetId("peppa");
-        yield return new WaitForSeconds(lenghtSound);
+        yield return new WaitForSeconds(soundLength);
         CancelInvoke("RandomLaugh");
-        lenghtSound = AudioController.PlaySound("n-4", AudioController.StreamGroup.VOICE);
+        soundLength = AudioController.PlaySound("n-4", AudioController.StreamGroup.VOICE);
         light1.DOIntensity(0.2f, 2);
-        yield return new WaitForSeconds(lenghtSound);
+        yield return new WaitForSeconds(soundLength);
         peppaAnimator.SetBool("swallow", false);
         DOTween.Kill("peppa");
-        lenghtSound = AudioController.PlaySound("hp-1", AudioController.StreamGroup.VOICE);
+        soundLength = AudioController.PlaySound("hp-1", AudioController.StreamGroup.VOICE);
         peppaAnimator.SetTrigger("talk");
         peppaTransform.transform.localScale = new Vector2(peppaTransform.localScale.x * -1, peppaTransform.localScale.y);
-        yield return new WaitForSeconds(lenghtSound);
-        lenghtSound = AudioController.PlaySound("ji-1", AudioController.StreamGroup.VOICE);
+        yield return new WaitForSeconds(soundLength);
+        soundLength = AudioController.PlaySound("ji-1", AudioController.StreamGroup.VOICE);
         geeAnimator.SetTrigger("talk");
         peppaAnimator.SetTrigger("idle");
-        yield return new WaitForSeconds(lenghtSound);
+        yield return new WaitForSeconds(soundLength);
         geeAnimator.SetTrigger("skate");
-        lenghtSound = AudioController.PlaySound("hp-2", AudioController.StreamGroup.VOICE);
+        soundLength = AudioController.PlaySound("hp-2", AudioController.StreamGroup.VOICE);
         peppaAnimator.SetTrigger("talk");
-        yield return new WaitForSeconds(lenghtSound);
-        lenghtSound = AudioController.PlaySound("ji-2", AudioController.StreamGroup.VOICE);
+        yield return new WaitForSeconds(soundLength);
+        soundLength = AudioController.PlaySound("ji-2", AudioController.StreamGroup.VOICE);
         geeAnimator.SetTrigger("talk");
         peppaAnimator.SetTrigger("idle");
-        yield return new WaitForSeconds(lenghtSound);
+        yield return new WaitForSeconds(soundLength);
         geeAnimator.SetTrigger("skate");
-        lenghtSound = AudioController.PlaySound("hp-3", AudioController.StreamGroup.VOICE);
+        soundLength = AudioController.PlaySound("hp-3", AudioController.StreamGroup.VOICE);
         peppaAnimator.SetTrigger("talk");
-        yield return new WaitForSeconds(lenghtSound);
+        yield return new WaitForSeconds(soundLength);
         var time = 3f;
         peppaAnimator.SetTrigger("skate");
         peppaTransform.DOMove(takeOffPoint.position, time).OnComplete(()=>
@@ -157,9 +157,9 @@ public class Scene1 : MonoBehaviour
         geeTransform.transform.DOMove(new Vector2(2,7.42f),5);
         Instantiate(particles, geeTransform.position, Quaternion.identity);
         yield return new WaitForSeconds(5f);
-        lenghtSound = AudioController.PlaySound(new[] { "hp-4", "hp-5" }, 0.2f, AudioController.StreamGroup.VOICE);
+        soundLength = AudioController.PlaySound(new[] { "hp-4", "hp-5" }, 0.2f, AudioController.StreamGroup.VOICE);
         peppaAnimator.SetTrigger("talk1");
-        yield return new WaitForSeconds(lenghtSound);
+        yield return new WaitForSeconds(soundLength);
         peppaAnimator.SetTrigger("normalIdle");
         // Snaps every crowd member to its final pose even if its move tween has not finished.
         for (int i = 0; i < crowd.Length; i++)
@@ -231,7 +231,7 @@ public class Scene1 : MonoBehaviour
         EndLevel();
     }
 
-    IEnumerator InitCrow(int i)
+    IEnumerator InitCrowd(int i)
     {
         // The animator stays off for a random delay, so the crowd's animations start out of phase.
         crowd[i].GetComponent<Animator>().enabled = false;
