@@ -9,20 +9,20 @@ public class RotatingIcicle : MonoBehaviour {
 	[SerializeField] private ObjectPoint[] points;
 	[SerializeField] private ParticleSystem[] glow;
 
-	private bool isRotaing;
-	private bool isComplite;
+	private bool isRotating;
+	private bool isComplete;
 
 	void Update () {
-		if (isRotaing) {
+		if (isRotating) {
 			transform.Rotate(0f, 0f, Time.deltaTime * rotatingSpeed);
 		}
 
-		// isComplite makes this fire only once: the icicle rises to y = 20 over 5 s and the next
+		// isComplete makes this fire only once: the icicle rises to y = 20 over 5 s and the next
 		// stage is signalled.
-		if (IsAllPointsFull () && !isComplite) {
+		if (IsAllPointsFull () && !isComplete) {
 			transform.DOMoveY (20f, 5f);
 			EndMinigame ();
-			isComplite = true;
+			isComplete = true;
 		}
 	}
 
@@ -38,7 +38,7 @@ public class RotatingIcicle : MonoBehaviour {
 	private void StartRotating () {
 		puzzle.ResetPair ();
 		AudioController.PlaySound ("RotateWheel", AudioController.StreamGroup.FX, 0.5f, true);
-		isRotaing = true;
+		isRotating = true;
 		// Sways to x = 5.5 and back, 4 s each way, forever. The glow starts after the first pass.
 		transform.DOMoveX (5.5f, 4f).SetLoops(-1, LoopType.Yoyo).SetEase (Ease.Linear);
 		Invoke ("EnableGlow", 4f);
