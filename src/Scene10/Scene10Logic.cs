@@ -233,13 +233,13 @@ namespace Scene10
             {
                 hippoControl.SetFailDoor();
                 yield return new WaitForSeconds(0.4f);
-                yield return hippoControl.WiteForEndPhrase("hp-66");
+                yield return hippoControl.WaitForEndPhrase("hp-66");
             }
             else
             {
                 hippoControl.SetTalkAnim(true);
-                yield return hippoControl.WiteForEndPhrase("hp-64");
-                yield return hippoControl.WiteForEndPhrase("hp-65");
+                yield return hippoControl.WaitForEndPhrase("hp-64");
+                yield return hippoControl.WaitForEndPhrase("hp-65");
                 hippoControl.SetTalkAnim(false);
             }
 
@@ -255,8 +255,8 @@ namespace Scene10
             yield return hippoControl.MoveToPoint(hippoControl.defaultPosition);
 
             hippoControl.SetTalkAnim(true);
-            yield return hippoControl.WiteForEndPhrase("hp-67");
-            yield return hippoControl.WiteForEndPhrase("hp-68");
+            yield return hippoControl.WaitForEndPhrase("hp-67");
+            yield return hippoControl.WaitForEndPhrase("hp-68");
             hippoControl.SetTalkAnim(false);
 
             // The flags are reused to track identified differences. Doors 1 and up are reset and
@@ -270,7 +270,7 @@ namespace Scene10
             yield return mainCamera.DOOrthoSize(5.6f, 2f).WaitForCompletion();
 
             hippoControl.SetTalkAnim(true);
-            yield return hippoControl.WiteForEndPhrase("hp-69");
+            yield return hippoControl.WaitForEndPhrase("hp-69");
             hippoControl.SetTalkAnim(false);
 
             isCanPlayerAction = true;
@@ -285,7 +285,7 @@ namespace Scene10
             allDoors[0].ShowDoor();
 
             hippoControl.SetTalkAnim(true);
-            yield return hippoControl.WiteForEndPhrase("hp-70");
+            yield return hippoControl.WaitForEndPhrase("hp-70");
             hippoControl.SetTalkAnim(false);
 
             isCanPlayerAction = true;

@@ -141,9 +141,9 @@ namespace Scene9 {
             SetTalkAnim(true);
 
 
-            yield return WiteForEndPhrase("hp-55");
-            yield return WiteForEndPhrase("hp-56");
-            yield return WiteForEndPhrase("hp-57");
+            yield return WaitForEndPhrase("hp-55");
+            yield return WaitForEndPhrase("hp-56");
+            yield return WaitForEndPhrase("hp-57");
             SetTalkAnim(false);
 
             animator.SetBool("IsHadUpBool", false);
@@ -151,11 +151,11 @@ namespace Scene9 {
             yield return new WaitForSeconds(0.6f);
             SetTalkAnim(true);
 
-            yield return WiteForEndPhrase("hp-58");
+            yield return WaitForEndPhrase("hp-58");
             if (is5PlusGameMode) {
-                yield return WiteForEndPhrase("hp-60");
+                yield return WaitForEndPhrase("hp-60");
             } else {
-                yield return WiteForEndPhrase("hp-59");
+                yield return WaitForEndPhrase("hp-59");
             }
 
             //Разрешим нажиматие на снег.
@@ -199,7 +199,7 @@ namespace Scene9 {
                 //Выйти на тропинку
 
                 SetTalkAnim(true);
-                yield return WiteForEndPhrase("hp-62");
+                yield return WaitForEndPhrase("hp-62");
                 SetTalkAnim(false);
 
 
@@ -227,7 +227,7 @@ namespace Scene9 {
                 // hp-61 is spoken only after the first drop.
                 if (snowInAbys.countLevelSnow == 1) {
                     SetTalkAnim(true);
-                    yield return WiteForEndPhrase("hp-61");
+                    yield return WaitForEndPhrase("hp-61");
                     SetTalkAnim(false);
                 }
                 minigameIsPlay = true;

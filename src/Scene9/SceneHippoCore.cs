@@ -48,7 +48,7 @@ namespace Scene9
 		/// PlaySound's return is used as the phrase length in seconds. Setting isSkipPhrases ends
 		/// the wait on the next frame.
 		/// </summary>
-		public IEnumerator WiteForEndPhrase(string phraseName)
+		public IEnumerator WaitForEndPhrase(string phraseName)
 		{
 			if (isSkipPhrases)
 				yield break;
