@@ -315,11 +315,11 @@ public class TetrisPart : MonoBehaviour
                 Vector3.Distance(upObject.transform.position,
                     new Vector3(upObject.transform.position.x, bottomObject.transform.position.y,
                         upObject.transform.position.z)) / 2;
-            var halfWidhtObjects =
+            var halfWidthObjects =
                 Vector3.Distance(leftObject.transform.position, new Vector3(rightObject.transform.position.x,
                     leftObject.transform.position.y, leftObject.transform.position.z)) / 2;
        
-            Vector3 myNewPos = new Vector3(leftObject.transform.position.x + halfWidhtObjects,
+            Vector3 myNewPos = new Vector3(leftObject.transform.position.x + halfWidthObjects,
                 upObject.transform.position.y-halfHeightObjects, 0);
             var dif = transform.position - myNewPos;
             transform.position = pointToSet + dif;
@@ -358,11 +358,11 @@ public class TetrisPart : MonoBehaviour
                 Vector3.Distance(upObject.transform.position,
                     new Vector3(upObject.transform.position.x, bottomObject.transform.position.y,
                         upObject.transform.position.z)) / 2;
-            var halfWidhtObjects =
+            var halfWidthObjects =
                 Vector3.Distance(leftObject.transform.position, new Vector3(rightObject.transform.position.x,
                     leftObject.transform.position.y, leftObject.transform.position.z)) / 2;
        
-            Vector3 myNewPos = new Vector3(leftObject.transform.position.x + halfWidhtObjects,
+            Vector3 myNewPos = new Vector3(leftObject.transform.position.x + halfWidthObjects,
                 upObject.transform.position.y-halfHeightObjects, 0);
             
             var dif = transform.position - myNewPos;
@@ -402,11 +402,11 @@ public class TetrisPart : MonoBehaviour
                 Vector3.Distance(upObject.transform.position,
                     new Vector3(upObject.transform.position.x, bottomObject.transform.position.y,
                         upObject.transform.position.z)) / 2;
-            var halfWidhtObjects =
+            var halfWidthObjects =
                 Vector3.Distance(leftObject.transform.position, new Vector3(rightObject.transform.position.x,
                     leftObject.transform.position.y, leftObject.transform.position.z)) / 2;
             
-            Vector3 myNewPos = new Vector3(leftObject.transform.position.x + halfWidhtObjects,
+            Vector3 myNewPos = new Vector3(leftObject.transform.position.x + halfWidthObjects,
                 upObject.transform.position.y-halfHeightObjects, 0);
             var dif = transform.position - myNewPos;
             transform.position = pointToSet + DistFromPivotToPoint + dif;
@@ -586,7 +586,7 @@ public class TetrisPart : MonoBehaviour
             Vector3.Distance(upObject.transform.position,
                 new Vector3(upObject.transform.position.x, bottomObject.transform.position.y,
                     upObject.transform.position.z)) / 2;
-        var halfWidhtObjects =
+        var halfWidthObjects =
             Vector3.Distance(leftObject.transform.position, new Vector3(rightObject.transform.position.x,
                 leftObject.transform.position.y, leftObject.transform.position.z)) / 2;
 
@@ -597,7 +597,7 @@ public class TetrisPart : MonoBehaviour
             ob.SetParent(null);
         }
        
-        transform.position = new Vector3(leftObject.transform.position.x + halfWidhtObjects,
+        transform.position = new Vector3(leftObject.transform.position.x + halfWidthObjects,
             upObject.transform.position.y-halfHeightObjects, 0);
         
         foreach (var ob in childObjects)
@@ -632,12 +632,12 @@ public class TetrisPart : MonoBehaviour
             Vector3.Distance(upObject.transform.position,
                 new Vector3(upObject.transform.position.x, bottomObject.transform.position.y,
                     upObject.transform.position.z)) / 2;
-        var halfWidhtObjects =
+        var halfWidthObjects =
             Vector3.Distance(leftObject.transform.position, new Vector3(rightObject.transform.position.x,
                 leftObject.transform.position.y, leftObject.transform.position.z)) / 2;
 
         
-        newPartSprite.transform.position = new Vector3(leftObject.transform.position.x + halfWidhtObjects,
+        newPartSprite.transform.position = new Vector3(leftObject.transform.position.x + halfWidthObjects,
             upObject.transform.position.y-halfHeightObjects, 0); 
     }
 
@@ -680,11 +680,11 @@ public class TetrisPart : MonoBehaviour
             Vector3.Distance(upObject.transform.position,
                 new Vector3(upObject.transform.position.x, bottomObject.transform.position.y,
                     upObject.transform.position.z)) / 2;
-        var halfWidhtObjects =
+        var halfWidthObjects =
             Vector3.Distance(leftObject.transform.position, new Vector3(rightObject.transform.position.x,
                 leftObject.transform.position.y, leftObject.transform.position.z)) / 2;
 
-        Vector2 myNewPos = new Vector3(leftObject.transform.position.x + halfWidhtObjects,
+        Vector2 myNewPos = new Vector3(leftObject.transform.position.x + halfWidthObjects,
             upObject.transform.position.y - halfHeightObjects, 0);
 
         var deltaX = myNewPos.x - transform.position.x;
@@ -733,7 +733,7 @@ public class TetrisPart : MonoBehaviour
     }
 
     [ContextMenu("printDif")]
-    public void GetPixelPerUnitDIfference()
+    public void GetPixelPerUnitDifference()
     {
         float size = GetComponent<SpriteRenderer>().bounds.size.x;
         print(1 - (newPartSprite.GetComponent<SpriteRenderer>().bounds.size.x / 8)/size);

@@ -71,7 +71,7 @@ public class ToolsTests
         Tools("call Part TetrisPart.SetPivot\ncall Part TetrisPart.SetNewSpritePivot\ncall Part TetrisPart.AddCollider");
         Assert.Equal((new Vector3(-0.5f, -2.5f, 0), new Vector3(-1, -3, 0)), (Pos("Part"), Pos("P1")));
         Assert.Equal(new Vector3(-0.5f, -2.5f, 0), Pos("PartSprite"));
-        Host.Run("call Part TetrisPart.SetPivotToPoint\ncall Part TetrisPart.GetPixelPerUnitDIfference");
+        Host.Run("call Part TetrisPart.SetPivotToPoint\ncall Part TetrisPart.GetPixelPerUnitDifference");
         BoxCollider2D box = Get<BoxCollider2D>("Part");
         Assert.Equal((new Vector2(2, 2), new Vector2(0.5f, 0.5f)), (box.size, box.offset));
         Assert.Equal((new Vector3(-1, -3, 0), new Vector3(0, -2, 0)), (Pos("Part"), Pos("P3")));
