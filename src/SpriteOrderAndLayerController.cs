@@ -156,11 +156,11 @@ public class SpriteOrderAndLayerController : MonoBehaviour
     {
         Stack<SpriteRenderer> sprRenders = new Stack<SpriteRenderer>();
 
-        SpriteRenderer mainSpriteRendere = parentTransform.GetComponent<SpriteRenderer>();
+        SpriteRenderer mainSpriteRenderer = parentTransform.GetComponent<SpriteRenderer>();
 
-        if(mainSpriteRendere)
+        if(mainSpriteRenderer)
         {
-            sprRenders.Push(mainSpriteRendere);
+            sprRenders.Push(mainSpriteRenderer);
         }
 
         parentTransform.GetComponentsInChildrenRecursively<SpriteRenderer>(ref sprRenders);
@@ -197,15 +197,15 @@ public class SpriteOrderAndLayerController : MonoBehaviour
         return max - min;
     }
 
-    private void ChangeEditorLayerRecoursevly(Transform parentTransform, int newEditorLayer)
+    private void ChangeEditorLayerRecursively(Transform parentTransform, int newEditorLayer)
     {
         Stack<SpriteRenderer> sprRenders = new Stack<SpriteRenderer>();
 
-        SpriteRenderer mainSpriteRendere = parentTransform.GetComponent<SpriteRenderer>();
+        SpriteRenderer mainSpriteRenderer = parentTransform.GetComponent<SpriteRenderer>();
 
-        if (mainSpriteRendere)
+        if (mainSpriteRenderer)
         {
-            sprRenders.Push(mainSpriteRendere);
+            sprRenders.Push(mainSpriteRenderer);
         }
 
         parentTransform.GetComponentsInChildrenRecursively<SpriteRenderer>(ref sprRenders);
@@ -267,7 +267,7 @@ public class SpriteOrderAndLayerController : MonoBehaviour
     {
         if (editorLayer != _currentEditorLayer)
         {
-            ChangeEditorLayerRecoursevly(this.transform, editorLayer);
+            ChangeEditorLayerRecursively(this.transform, editorLayer);
         }
     }
     private void Awake()
