@@ -20,12 +20,12 @@ public partial class ButtonStalactite
     /// </summary>
     private void FadeIllumination(float alpha)
     {
-        _illuninationTween.KillIfPlaying();
+        _illuminationTween.KillIfPlaying();
         Sequence fade = DOTween.Sequence();
         foreach (var illuminator in _stalactiteIlluminators)
         {
             fade.Join(illuminator.DOFade(alpha, IlluminationFadeTime));
         }
-        _illuninationTween = fade;
+        _illuminationTween = fade;
     }
 }

@@ -23,7 +23,7 @@ public partial class ButtonStalactite : MonoBehaviour
     [SerializeField] private int _noteId;
     private bool _isShaking;
     private BoxCollider2D _bxCollider;
-    private Tween _illuninationTween;
+    private Tween _illuminationTween;
 
     /// <summary>
     /// Must run before PlaySound, which uses _bxCollider.
