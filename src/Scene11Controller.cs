@@ -148,11 +148,11 @@ public class Scene11Controller : MonoBehaviour
 		Transform owl = null;
 		owl = GameObject.Find("AngryOwl1(Clone)").transform;
 
-		FingerTutorial minigameFeather = null;
+		FingerTutorial tutorial = null;
 		// Tap mode loops owl then telescope 4 times. Drag mode loops the drag twice.
 		if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
 		{
-			minigameFeather = new FingerTutorial
+			tutorial = new FingerTutorial
 			(
 				new Tap(owl),
 				new Tap(telescope)
@@ -161,9 +161,9 @@ public class Scene11Controller : MonoBehaviour
 		}
 		else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
 		{
-			minigameFeather = new FingerTutorial(new DragNDrop(new[] { owl, telescope }, 1.5f).SetLoops(2, LoopType.Restart));
+			tutorial = new FingerTutorial(new DragNDrop(new[] { owl, telescope }, 1.5f).SetLoops(2, LoopType.Restart));
 		}
 
-		minigameFeather?.Play();
+		tutorial?.Play();
 	}
 }

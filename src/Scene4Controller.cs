@@ -198,8 +198,8 @@ public class Scene4Controller : MonoBehaviour
     /// </summary>
     void Tutorial()
     {
-        var peppa1eye = GameObject.Find("point1").transform;
-        var peppa2eyes = GameObject.Find("owlEye1(Clone)").transform;
+        var point = GameObject.Find("point1").transform;
+        var owlEye = GameObject.Find("owlEye1(Clone)").transform;
 
         FingerTutorial tutorial = null;
 
@@ -207,12 +207,12 @@ public class Scene4Controller : MonoBehaviour
         // 2 times.
         if(PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
-            tutorial = new FingerTutorial(new Tap(peppa2eyes), new Tap(peppa1eye))
+            tutorial = new FingerTutorial(new Tap(owlEye), new Tap(point))
             .SetLoops(4);
         }
         else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
-            tutorial = new FingerTutorial(new DragNDrop(new Transform[] { peppa2eyes, peppa1eye }, 1.5f))
+            tutorial = new FingerTutorial(new DragNDrop(new Transform[] { owlEye, point }, 1.5f))
             .SetLoops(2);
         }
         

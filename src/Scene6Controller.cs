@@ -130,19 +130,19 @@ public class Scene6Controller : MonoBehaviour
     /// </summary>
     void Tutorial()
     {
-        var peppa1eye = GameObject.Find("point2").transform;
-        var peppa2eyes = GameObject.Find("SnowBall1(Clone)").transform;
+        var point = GameObject.Find("point2").transform;
+        var snowBall = GameObject.Find("SnowBall1(Clone)").transform;
 
         FingerTutorial tutorial = null;
 
         if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.preschool)
         {
-            tutorial = new FingerTutorial(new Tap(peppa2eyes), new Tap(peppa1eye))
+            tutorial = new FingerTutorial(new Tap(snowBall), new Tap(point))
             .SetLoops(4);
         }
         else if (PlayerPrefs.GetInt("age_category") == (int)AgeCategory.junior)
         {
-            tutorial = new FingerTutorial(new DragNDrop(new Transform[] { peppa2eyes, peppa1eye }, 1.5f))
+            tutorial = new FingerTutorial(new DragNDrop(new Transform[] { snowBall, point }, 1.5f))
             .SetLoops(2);
         }
 
