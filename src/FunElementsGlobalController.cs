@@ -66,18 +66,18 @@ public class FunElementsGlobalController : MonoBehaviour
                 // Started separately so screams overlap the actions: one scream per second per
                 // train rider, repeated twice, e.g. 3 riders give 6 screams over 6 seconds.
                 StartCoroutine(ScreamSounds(2));
-                List<PlayerController> lisc_pcTemp = new List<PlayerController>();
+                List<PlayerController> list_pcTemp = new List<PlayerController>();
                 foreach(PlayerController player in GameController.instance.list_TrainPlayers)
                 {
-                    lisc_pcTemp.Add(player);
+                    list_pcTemp.Add(player);
                 }
                 // Iterates a snapshot copy backwards, so changes to list_TrainPlayers while the
                 // coroutine yields do not break the loop.
-                for (int i = lisc_pcTemp.Count - 1; i >= 0; i--)
+                for (int i = list_pcTemp.Count - 1; i >= 0; i--)
                 {
-                    if (lisc_pcTemp[i].amIInTrain)
+                    if (list_pcTemp[i].amIInTrain)
                     {
-                        lisc_pcTemp[i].UseFunElementAction(random_FunElement);
+                        list_pcTemp[i].UseFunElementAction(random_FunElement);
                         if (random_FunElement.currentFunElementType == FunElementType.Dudka)
                         {
                             GameController.instance.RandomDudka();
@@ -85,7 +85,7 @@ public class FunElementsGlobalController : MonoBehaviour
                         // Reads the state length right after triggering the action, which may
                         // still be the previous state; capped at 1 second, so each rider waits at
                         // most 1.5 seconds.
-                        float animTime = lisc_pcTemp[i].animPlayer.GetCurrentAnimatorStateInfo(0).length;
+                        float animTime = list_pcTemp[i].animPlayer.GetCurrentAnimatorStateInfo(0).length;
                         if (animTime > 1)
                         {
                             animTime = 1;
@@ -106,14 +106,14 @@ public class FunElementsGlobalController : MonoBehaviour
     IEnumerator FunElementUseImmediate(FunElement _fe)
     {
         StartCoroutine(ScreamSounds(2));
-        List<PlayerController> lisc_pcTemp = new List<PlayerController>();
+        List<PlayerController> list_pcTemp = new List<PlayerController>();
         foreach (PlayerController player in GameController.instance.list_TrainPlayers)
         {
-            lisc_pcTemp.Add(player);
+            list_pcTemp.Add(player);
         }
-        for (int i = lisc_pcTemp.Count - 1; i >= 0; i--)
+        for (int i = list_pcTemp.Count - 1; i >= 0; i--)
         {
-            if (lisc_pcTemp[i].amIInTrain)
+            if (list_pcTemp[i].amIInTrain)
             {
                 // Only this path waits out a pause before each rider; the periodic worker does
                 // not, so its replays can run during pause.
@@ -128,12 +128,12 @@ public class FunElementsGlobalController : MonoBehaviour
                         return false;
                     }
                 });
-                lisc_pcTemp[i].UseFunElementAction(_fe);
+                list_pcTemp[i].UseFunElementAction(_fe);
                 if(_fe.currentFunElementType == FunElementType.Dudka)
                 {
                     GameController.instance.RandomDudka();
                 }
-                float animTime = lisc_pcTemp[i].animPlayer.GetCurrentAnimatorStateInfo(0).length;
+                float animTime = list_pcTemp[i].animPlayer.GetCurrentAnimatorStateInfo(0).length;
                 if (animTime > 1)
                 {
                     animTime = 1;
