@@ -418,12 +418,12 @@ public class TetrisPart : MonoBehaviour
     }
     
     /// <summary>
-    /// The result works out to the sprite position minus the chosen corner point, because a cancels
-    /// the root position. Directions without a case return Vector3.zero.
+    /// The result works out to the sprite position minus the chosen corner point, because
+    /// spriteToRoot cancels the root position. Directions without a case return Vector3.zero.
     /// </summary>
     public Vector3 GetDistToNecessaryPartPoint(SearchDirection direction)
     {
-        var a = transform.position - _partSprite.transform.position;
+        var spriteToRoot = transform.position - _partSprite.transform.position;
         Vector3 difference = Vector3.zero;
 
         print(direction);
@@ -435,21 +435,21 @@ public class TetrisPart : MonoBehaviour
                 var leftestTopPart =
                     leftestParts.First(p => p.transform.position.y == leftestParts.Max(j => j.transform.position.y));
 
-                difference = transform.position - leftestTopPart.transform.position - a;
+                difference = transform.position - leftestTopPart.transform.position - spriteToRoot;
                 break;
             case SearchDirection.FromLeftBottomCorner:
-                var leFtestParts = _partPoints.Where(p => p.transform.position.x == _partPoints.Min(k => k.transform.position.x));
+                var leftColumnParts = _partPoints.Where(p => p.transform.position.x == _partPoints.Min(k => k.transform.position.x));
                 var leftestBottomPart =
-                    leFtestParts.First(p => p.transform.position.y == leFtestParts.Min(j => j.transform.position.y));
+                    leftColumnParts.First(p => p.transform.position.y == leftColumnParts.Min(j => j.transform.position.y));
 
-                difference = transform.position - leftestBottomPart.transform.position - a;
+                difference = transform.position - leftestBottomPart.transform.position - spriteToRoot;
                 break;
             case SearchDirection.FormRightBottomCorner:
                 var rightestParts = _partPoints.Where(p => p.transform.position.x == _partPoints.Max(k => k.transform.position.x));
                 var rightestBottomPart =
                     rightestParts.First(p => p.transform.position.y == rightestParts.Min(j => j.transform.position.y));
 
-                difference = transform.position - rightestBottomPart.transform.position - a;
+                difference = transform.position - rightestBottomPart.transform.position - spriteToRoot;
                 break;
         }
 
