@@ -37,7 +37,7 @@ public class LightWormsController : MonoBehaviour
         for (int i = 0; i < wormInstances.Length; i++)
         {
             Vector2 position = spawnArea.GetRandomPoint();
-            wormInstances[i] = Instantiate(wormPrefab, position, Quaternion.identity) as LightWorm;
+            wormInstances[i] = Instantiate(wormPrefab, position, Quaternion.identity);
             // Colors may repeat, and availableLightColors must not be empty.
             int index = UnityEngine.Random.Range(0, availableLightColors.Length);
             wormInstances[i].Setup(availableLightColors[index], spawnArea);
