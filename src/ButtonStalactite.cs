@@ -59,7 +59,6 @@ public partial class ButtonStalactite : MonoBehaviour
 
         ActivateIllumination();
         _animator.Play("shake_and_light");
-        float shakeTime = _animator.GetClipLength("shake_and_light");
         DOVirtual.DelayedCall(0.5f, () =>
         {
             DeactivateIllumination();

@@ -166,8 +166,6 @@ public class IceHillController : ABaseController
     {
         if (!this._startMovingItem) { return; }
 
-        float currentProgress = this._progressFiller.GetComponent<Image>().fillAmount * 100 / 1;
-        float currentPosition = (this._endPosXItem * currentProgress) / 100;
         // Fill 0.5 puts the item halfway between its start x and 4.35.
         float currentPositionX = Mathf.Lerp(this._startPosXItem, this._endPosXItem, this._progressFiller.GetComponent<Image>().fillAmount);
         this._sleighItem.position = new Vector3(currentPositionX, this._sleighItem.position.y);

@@ -131,7 +131,6 @@ public class Scene1 : MonoBehaviour
         peppaTransform.DOLocalMove(new Vector2(peppaTransform.position.x + 0.5f, peppaTransform.position.y+ 0.2f), timeToNewCoords);
         yield return new WaitForSeconds(timeToNewCoords);
         yield return new WaitForSeconds(timeToNewCoords);
-        var timeRun = 1f;
         AudioController.PlaySound("sq-1", AudioController.StreamGroup.VOICE);
         for (int i = 0; i < crowd.Length; i++)
         {
