@@ -128,8 +128,7 @@ public class Scene11Controller : MonoBehaviour
 		// Kills the minigame2 walk so it does not pull against the walk to the door.
 		DOTween.Kill("minigame2");
 		door.OpenDoors();
-		float timer = 2;
-		timer = AudioController.PlaySound("hp-42");
+		float timer = AudioController.PlaySound("hp-42");
 		peppaAnimator.SetTrigger("talk");
 		yield return new WaitForSeconds(timer);
 		peppaAnimator.SetTrigger("walk");
@@ -145,8 +144,7 @@ public class Scene11Controller : MonoBehaviour
 	{
 		// Lookup by name needs point1 and the spawned AngryOwl1(Clone) to exist at this point.
 		Transform telescope = GameObject.Find("point1").transform;
-		Transform owl = null;
-		owl = GameObject.Find("AngryOwl1(Clone)").transform;
+		Transform owl = GameObject.Find("AngryOwl1(Clone)").transform;
 
 		FingerTutorial tutorial = null;
 		// Tap mode loops owl then telescope 4 times. Drag mode loops the drag twice.

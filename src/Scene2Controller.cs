@@ -122,8 +122,7 @@ public class Scene2Controller : MonoBehaviour
 	void TouchControllerFivePlus ()
 	{
 		if (Input.GetMouseButtonDown (0)) {
-			Vector2 pos;
-			pos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
+			Vector2 pos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 			Collider2D hit = Physics2D.OverlapPoint (pos);
 			// Any press restarts the idle timer, even one that misses every part.
 			UpdateHelpTimer ();
@@ -169,8 +168,7 @@ public class Scene2Controller : MonoBehaviour
 	void TouchControllerTwoPlus ()
 	{
 		if (Input.GetMouseButtonDown (0)) {
-			Vector2 pos;
-			pos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
+			Vector2 pos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 			Collider2D hit = Physics2D.OverlapPoint (pos);
 
 			if (hit && hit.CompareTag ("item")) {

@@ -145,7 +145,7 @@ public class Scene3Controller : MonoBehaviour
         fakeFlake2.parent = null;
         fakeFlake2.DOLocalMoveX(fakeFlake2.localPosition.x + 0.25f, 0);
         peppaAnimator.SetTrigger("talk");
-        waitTime = AudioController.PlaySound("hp-19", AudioController.StreamGroup.FX, 1, false, 1); ;
+        waitTime = AudioController.PlaySound("hp-19", AudioController.StreamGroup.FX, 1, false, 1);
         yield return new WaitForSeconds(waitTime);
         waitTime = AudioController.PlaySound(introSound, AudioController.StreamGroup.FX, 1, false, 1);
         yield return new WaitForSeconds(waitTime);

@@ -144,11 +144,10 @@ public class Scene4Controller : MonoBehaviour
 
     IEnumerator Intro2Coroutine()
     {
-        var delay = 3f;
         // Input stays off while the instructions play and comes back at the end of the coroutine.
         easyTouch.SetActive(false);
 
-        delay = AudioController.PlaySound(new string[] { "hp-26", "hp-27", "hp-28" }, 0f, AudioController.StreamGroup.FX, 1);
+        var delay = AudioController.PlaySound(new string[] { "hp-26", "hp-27", "hp-28" }, 0f, AudioController.StreamGroup.FX, 1);
 
         peppaAnimator.SetTrigger("talk");
 
@@ -172,8 +171,7 @@ public class Scene4Controller : MonoBehaviour
 
     IEnumerator OutroCoroutine()
     {
-        var delay = 2f;
-        delay = AudioController.PlaySound("hp-33", AudioController.StreamGroup.FX, 1, false, 1);
+        var delay = AudioController.PlaySound("hp-33", AudioController.StreamGroup.FX, 1, false, 1);
         peppaAnimator.SetTrigger("talk");
         yield return new WaitForSeconds(delay);
 
