@@ -128,10 +128,10 @@ namespace Scene10
             else
                 hipController.transform.localEulerAngles = Vector3.zero;
 
-            // Walk time is distance divided by 2.5; for example, 5 units takes 2 s. The scene
-            // switch starts 0.5 s before that.
+            // Walk time is distance divided by the hippo's speed of 2.5; for example, 5 units takes
+            // 2 s. The scene switch starts 0.5 s before that.
             float distance =
-                Vector2.Distance(hippoPosition.position, hipController.transform.position) / 2.5f;
+                Vector2.Distance(hippoPosition.position, hipController.transform.position) / Scene10Hippo.movementSpeed;
             hipController.transform.DOScale(0.7f, distance).WaitForCompletion();
 
             yield return new WaitForSeconds(distance - 0.5f);
