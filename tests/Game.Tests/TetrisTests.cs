@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Scene2minigame1 (issue 13) and its grid (issue 5), on the example's 4 × 3 grid.</summary>
+/// <summary>Scene2minigame1 and its grid, on the example's 4 × 3 grid.</summary>
 public class TetrisTests
 {
     private static TetrisGrid Grid => Host.Find("Grid").GetComponent<TetrisGrid>();
